@@ -1,0 +1,18 @@
+/// <summary>
+/// Editor test button that queues a sample kill toast.
+/// </summary>
+public sealed class PlayToastTester : TestableBehavior
+{
+	public override string[] GetButtons()
+	{
+		return new string[1]
+		{
+			"Test"
+		};
+	}
+
+	public override void HandleButton(int buttonIndex)
+	{
+		base.GetComponent<PlayToast>().EnqueueKill("Someone else", "What!");
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Only relies on CanvasBase behaviour.
+/// </summary>
+public sealed class RankingCanvas : CanvasBase
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Both callbacks are empty, so this component does nothing.
+/// </summary>
+public class SceneLoader : MonoBehaviour
+{
+    void Start()
+    {
+    
+    }
+
+    void Update()
+    {
+    
+    }
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// Blends every child SteeringBehavior into a single heading for the motor each physics step.
+/// </summary>
+[RequireComponent(typeof(AirplaneMotor))]
+public sealed class SteeringController : MonoBehaviour
+{
+	private AirplaneMotor motor;
+
+	private SteeringBehavior[] behaviors;
+
+	public float responsiveTime = 0.1f;
+
+	public Vector2 debug_desiredVelocity = Vector2.zero;
+
+	private float dirVelo;
+
+	private void Awake()
+	{
+		motor = GetComponent<AirplaneMotor>();
+		// Includes inactive children, so behaviors on disabled objects still take part in the sum.
+		behaviors = GetComponentsInChildren<SteeringBehavior>(true);
+	}
+
+	public void SleepAllBehaviors()
+	{
+		SteeringBehavior[] array = behaviors;
+		foreach (SteeringBehavior obj in array)
+		{
+			obj.Sleep();
+		}
+	}
+
+	private void FixedUpdate()
+	{
+		Vector3 position = base.transform.position;
+		Vector2 velocity = motor.GetVelocity();
+		Vector2 zero = Vector2.zero;
+		SteeringBehavior[] array = behaviors;
+		foreach (SteeringBehavior steeringBehavior in array)
+		{
+			zero += steeringBehavior.ComputeDesiredVelocity(position, velocity);
+		}
+		// Only the angle of the summed vector is used; its length only weights the behaviors
+		// against one another. An all-zero sum gives Atan2(0,0) = 0°, which turns the plane to
+		// face +x.
+		float num = Mathf.Atan2(zero.y, zero.x) * 57.29578f;
+		// SmoothDampAngle wraps across ±180°, so 170° to -170° turns 20° rather than 340°.
+		motor.direction = Mathf.SmoothDampAngle(motor.direction, num, ref dirVelo, responsiveTime);
+		debug_desiredVelocity = zero;
+	}
+}
