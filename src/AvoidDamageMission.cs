@@ -35,7 +35,7 @@ public sealed class AvoidDamageMission : MissionBase
     {
         var param = (Dictionary<string, object>) parameters;
 
-        this.seconds = (int) param["seconds"];
+        this.seconds = System.Convert.ToInt32(param["seconds"]);
     }
 
     public override string GetDescription()

@@ -21,7 +21,7 @@ public sealed class DiamondsEffect : ItemFlyEffect
 		int itemCount = (int)Mathf.Clamp((float)diamonds * 0.5f, 1f, 20f);
 		PlayFlying(from, itemCount, delegate(float delay)
 		{
-			statusBar.diamondsNumber.SetValue(nextDiamonds, animate: true, delay);
+			statusBar.diamondsNumber.SetValue(nextDiamonds, tween: true, delay);
 		});
 	}
 }

@@ -133,7 +133,7 @@ public sealed class GamePlayState : SceneState
             return;
         }
 
-        currentPlayer = airplaneGenerator.CreatePlayer(name: saveDataManager.PlayerName, frameName: saveDataManager.AirframeName);
+        currentPlayer = airplaneGenerator.CreatePlayer(playerName: saveDataManager.PlayerName, frameName: saveDataManager.AirframeName);
         currentPlayer.Airplane.SetExp(exp);
 
         // player event listen

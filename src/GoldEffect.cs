@@ -21,7 +21,7 @@ public sealed class GoldEffect : ItemFlyEffect
 		int itemCount = (int)Mathf.Clamp((float)golds * 0.5f, 1f, 20f);
 		PlayFlying(from, itemCount, delegate(float delay)
 		{
-			statusBar.goldsNumber.SetValue(nextGolds, animate: true, delay);
+			statusBar.goldsNumber.SetValue(nextGolds, tween: true, delay);
 		});
 	}
 }

@@ -33,7 +33,7 @@ public sealed class HeartBoxMission : MissionBase
     {
         var param = (Dictionary<string, object>) parameters;
 
-        count = (int) param["count"];
+        count = System.Convert.ToInt32(param["count"]);
     }
 
     public override string GetDescription()

@@ -33,7 +33,7 @@ public sealed class KillMission : MissionBase
     {
         var param = (Dictionary<string, object>) parameters;
 
-        killCount = (int) param["killCount"];
+        killCount = System.Convert.ToInt32(param["killCount"]);
     }
 
     public override string GetDescription()

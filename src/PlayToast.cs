@@ -54,7 +54,7 @@ public sealed class PlayToast : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		transitionGroup.Hide(immediate: true);
+		transitionGroup.Hide(tween: false);
 		StartCoroutine(ProcessQueue());
 	}
 
@@ -77,7 +77,7 @@ public sealed class PlayToast : MonoBehaviour
 				transitionGroup.Show();
 				// Toasts play one after another: shown for duration, then hidden with a 0.5 s gap.
 				yield return new WaitForSeconds(playToastMessage.duration);
-				transitionGroup.Hide(immediate: true);
+				transitionGroup.Hide(tween: false);
 				yield return new WaitForSeconds(0.5f);
 			}
 			else

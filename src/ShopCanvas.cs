@@ -313,7 +313,7 @@ public sealed class ShopCanvas : CanvasBase, ITransitionGroupHandler
         }
 
         saveDataManager.Golds -= price;
-        statusBar.RefreshGold(flyEffect: true);
+        statusBar.RefreshGold(tween: true);
         return true;
     }
 
@@ -328,7 +328,7 @@ public sealed class ShopCanvas : CanvasBase, ITransitionGroupHandler
         }
 
         saveDataManager.Diamonds -= price;
-        statusBar.RefreshDiamonds(flyEffect: true);
+        statusBar.RefreshDiamonds(tween: true);
         return true;
     }
 

@@ -34,7 +34,7 @@ public sealed class TimeMission : MissionBase
     {
         var param = (Dictionary<string, object>) parameters;
 
-        this.seconds = (int) param["seconds"];
+        this.seconds = System.Convert.ToInt32(param["seconds"]);
     }
 
     public override string GetDescription()

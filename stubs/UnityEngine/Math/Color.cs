@@ -1,0 +1,37 @@
+// Stand-in for Unity's UnityEngine.Color (RGBA colour): not the real engine.
+namespace UnityEngine
+{
+    /// <summary>
+    /// An RGBA colour with components in 0..1.
+    /// </summary>
+    public struct Color
+    {
+        public float r;
+        public float g;
+        public float b;
+        public float a;
+
+        public Color(float r, float g, float b, float a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public Color(float r, float g, float b)
+            : this(r, g, b, 1f)
+        {
+        }
+
+        public static Color white => new Color(1f, 1f, 1f, 1f);
+
+        public static Color red => new Color(1f, 0f, 0f, 1f);
+
+        public static Color blue => new Color(0f, 0f, 1f, 1f);
+
+        public static Color cyan => new Color(0f, 1f, 1f, 1f);
+
+        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
+    }
+}
