@@ -44,11 +44,12 @@ namespace Example
             EngineHost.RegisterScene(Play, GameSceneBuilder.Build);
         }
 
-        /// <summary>Boot, then load the lobby.</summary>
+        /// <summary>Boot, load the lobby and run its first frame (the player's start).</summary>
         public static void Start()
         {
             Boot();
             EngineHost.LoadScene(Lobby);
+            EngineHost.Frame();
         }
 
         /// <summary>The layer mask SteeringAvoidance probes (the DeathZone layer).</summary>
@@ -83,6 +84,10 @@ namespace Example
             {
                 string result = Run(words[0].ToLowerInvariant(), words, line.Trim());
                 return result;
+            }
+            catch (CommandException e)
+            {
+                return e.Message;
             }
             catch (Exception e)
             {
@@ -249,12 +254,12 @@ namespace Example
         {
             if (w.Length <= index)
             {
-                throw new ArgumentException("missing object name");
+                throw new CommandException("missing object name: " + w[0] + " <object>");
             }
             GameObject go = Find(w[index]);
             if (go == null)
             {
-                throw new ArgumentException("unknown object: " + w[index]);
+                throw new CommandException("unknown object: " + w[index]);
             }
             return go;
         }
@@ -263,7 +268,7 @@ namespace Example
         {
             if (w.Length <= index || !float.TryParse(w[index], NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             {
-                throw new ArgumentException("expected a number" + (w.Length > index ? ", got " + w[index] : ""));
+                throw new CommandException("expected a number" + (w.Length > index ? ", got " + w[index] : "") + " (" + w[0] + ")");
             }
             return value;
         }
@@ -313,6 +318,14 @@ namespace Example
             int id = fingers[index].Value;
             fingers.RemoveAt(index);
             return id;
+        }
+    }
+
+    /// <summary>A command the game cannot run (unknown object, missing number): reported, the game goes on.</summary>
+    public sealed class CommandException : Exception
+    {
+        public CommandException(string message) : base(message)
+        {
         }
     }
 }

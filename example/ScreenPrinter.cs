@@ -27,6 +27,7 @@ namespace Example
         {
             var output = new Output();
             output.Text.AppendFormat(CultureInfo.InvariantCulture, "--- screen at {0:0.00} s ---", Time.time);
+            PrintWorld(output);
             foreach (GameObject go in EngineHost.AllObjects().ToList())
             {
                 if (go.transform.parent == null)
@@ -35,6 +36,36 @@ namespace Example
                 }
             }
             return output.Text.ToString();
+        }
+
+        // What the 3D view shows that matters to a player: the lobby's plane, the player's plane.
+        private static void PrintWorld(Output output)
+        {
+            var lobby = Object.FindObjectOfType<LobbyScene>();
+            if (lobby != null && lobby.planePivot != null && lobby.planePivot.childCount > 0)
+            {
+                Transform plane = lobby.planePivot.GetChild(lobby.planePivot.childCount - 1);
+                bool flying = lobby.planePivot.localPosition.z < -0.01f;
+                Line(output, "World", 1, lobby.planePivot.name, "plane", FrameName(plane.name) + (flying ? ", flying off" : ""));
+            }
+
+            var manager = Object.FindObjectOfType<AirplaneManager>();
+            Player player = manager != null ? manager.CurrentPlayer : null;
+            if (player != null && player.gameObject.activeInHierarchy)
+            {
+                Airplane a = player.Airplane;
+                Vector3 p = player.transform.position;
+                float heading = ((a.Motor.GetCurrentDirection() % 360f) + 360f) % 360f;
+                Line(output, "World", 1, player.gameObject.name, "your plane", string.Format(CultureInfo.InvariantCulture,
+                    "{0} at ({1:0}, {2:0}) heading {3:0} deg, size {4}, health {5:0}/{6:0}, {7} other planes",
+                    FrameName(a.LastFrameName ?? ""), p.x, p.y, heading, a.SizeScore, a.Health.Health, a.Health.MaxHealth,
+                    manager.Airplanes.Count - 1));
+            }
+        }
+
+        private static string FrameName(string name)
+        {
+            return name.EndsWith("(Clone)") ? name.Substring(0, name.Length - 7) : name;
         }
 
         private static void Walk(Transform t, string canvas, int indent, Output output)
@@ -119,7 +150,7 @@ namespace Example
                 int icons = ActiveChildren(go.transform);
                 if (icons > 0)
                 {
-                    Line(output, canvas, indent, go.name, "flying", icons + " icons to " + (effect.destination != null ? effect.destination.name : "?"));
+                    Line(output, canvas, indent, go.name, "flying", icons + (icons == 1 ? " icon to " : " icons to ") + (effect.destination != null ? effect.destination.name : "?"));
                 }
                 return true;
             }

@@ -9,7 +9,8 @@ namespace UnityEngine
     {
         private static int nextId;
 
-        internal readonly int id;
+        // Pair key part; renewed when the collider stops being live, so a later overlap starts a new contact.
+        internal int id;
 
         // World shape, refreshed by UpdateShape: centre and half extents of the axis-aligned bounds.
         internal Vector2 worldCenter;
@@ -45,6 +46,15 @@ namespace UnityEngine
         {
             get { return trigger; }
             set { trigger = value; }
+        }
+
+        internal override void OnActiveChanged(bool live)
+        {
+            base.OnActiveChanged(live);
+            if (!live)
+            {
+                id = nextId++;
+            }
         }
 
         /// <summary>Whether the world point lies inside the shape.</summary>
