@@ -74,8 +74,8 @@ namespace Example
             Ui.Set(enemyGo.GetComponent<EnemyManager>(), "maxAirplaneCount", 30);
             Ui.Obj("CubeManager", managers.transform, typeof(CubeManager)).GetComponent<CubeManager>().maxCubeCount = 1000;
             Ui.Obj("HeartBoxManager", managers.transform, typeof(HeartBoxManager)).GetComponent<HeartBoxManager>().maxHeartCount = 50;
-            var particles = Ui.Obj("ParticlePool", managers.transform, typeof(ParticlePool));
-            Ui.Set(particles.GetComponent<ParticlePool>(), ParticlePoolField, Prefabs.Effects);
+            var particles = Ui.Obj("ParticlePool", managers.transform, typeof(ParticlePool)).GetComponent<ParticlePool>();
+            particles.prefabs = Prefabs.Effects.ConvertAll(e => e.GetComponent<ParticleSystem>());
             Ui.Obj("MissionPlayer", managers.transform, typeof(MissionPlayer));
 
             // UI.
@@ -117,9 +117,6 @@ namespace Example
             resultState.continueElement = continueButton.GetComponent<TransitionElement>();
             resultState.rewardsText = rewardsText;
         }
-
-        /// <summary>The name of ParticlePool's effect prefab list.</summary>
-        public const string ParticlePoolField = "prefabs";
 
         /// <summary>The enemy-name list that ships with the game (copied next to the program).</summary>
         public static string PeopleJsonPath()
@@ -283,7 +280,7 @@ namespace Example
         {
             var go = Ui.Group("RateCanvas", parent, 0, 0, 1080, 1920, true, typeof(RateCanvas), typeof(RateCanvasTester));
             var rate = go.GetComponent<RateCanvas>();
-            Ui.Tmp("RateText", go.transform, 540, 1100, "Enjoying Sky Fighters? Rate us!");
+            Ui.Tmp("RateText", go.transform, 540, 1100, "Enjoying the game? Rate us!");
             rate.yesButton = Ui.Button("RateYesButton", go.transform, 340, 850, "Rate");
             rate.noButton = Ui.Button("RateNoButton", go.transform, 740, 850, "Later");
             return rate;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -71,7 +70,7 @@ namespace Example
             menu.sceneStateManager = states;
             menu.shopCanvas = shop;
 
-            Ui.Tmp("TitleText", t, 540, 1650, "Sky Fighters");
+            Ui.Tmp("TitleText", t, 540, 1650, "Air Combat");
             Ui.Tmp("PilotText", t, 540, 1450, "Pilot");
             var nameGo = Ui.Rect("NameInput", t, 540, 1380, 600, 100, typeof(Image));
             menu.nameInput = nameGo.AddComponent<InputField>();

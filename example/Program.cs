@@ -12,16 +12,20 @@ namespace Example
     /// </summary>
     public static class Program
     {
-        /// <summary>The persistent data folder when --data is not given.</summary>
-        public static string DefaultDataPath()
+        /// <summary>
+        /// The persistent data folder when --data is not given. The editor keeps its own (its save
+        /// is plain text, a device's is encrypted, and neither reads the other).
+        /// </summary>
+        public static string DefaultDataPath(bool editor)
         {
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SkyFighters");
+            string root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            return Path.Combine(root, editor ? "air-combat-editor" : "air-combat");
         }
 
         public static int Main(string[] args)
         {
             bool editor = false;
-            string dataPath = DefaultDataPath();
+            string dataPath = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--editor")
@@ -34,16 +38,16 @@ namespace Example
                 }
                 else
                 {
-                    Console.Error.WriteLine("usage: dotnet run --project example [-- --editor] [--data <folder>]");
+                    Console.Error.WriteLine("usage: dotnet run --project example -- [--editor] [--data <folder>]");
                     return 2;
                 }
             }
 
-            Directory.CreateDirectory(dataPath);
+            dataPath = dataPath ?? DefaultDataPath(editor);
             EngineHost.Reset();
             EngineHost.IsEditor = editor;
             EngineHost.PersistentDataPath = dataPath;
-            Console.WriteLine("Sky Fighters (data: " + dataPath + (editor ? ", editor" : "") + "). Commands: " + string.Join(", ", Game.Commands));
+            Console.WriteLine("Air combat (data: " + dataPath + (editor ? ", editor" : "") + "). Commands: " + string.Join(", ", Game.Commands));
             Game.Start();
 
             string line;

@@ -55,9 +55,9 @@ namespace Example
             {
                 Airplane a = player.Airplane;
                 Vector3 p = player.transform.position;
-                float heading = ((a.Motor.GetCurrentDirection() % 360f) + 360f) % 360f;
-                Line(output, "World", 1, player.gameObject.name, "your plane", string.Format(CultureInfo.InvariantCulture,
-                    "{0} at ({1:0}, {2:0}) heading {3:0} deg, size {4}, health {5:0}/{6:0}, {7} other planes",
+                int heading = (((int)System.Math.Round(a.Motor.GetCurrentDirection()) % 360) + 360) % 360;
+                Line(output, "World", 1, FrameName(player.gameObject.name), "your plane", string.Format(CultureInfo.InvariantCulture,
+                    "{0} at ({1:0}, {2:0}) heading {3} deg, size {4}, health {5:0}/{6:0}, {7} other planes",
                     FrameName(a.LastFrameName ?? ""), p.x, p.y, heading, a.SizeScore, a.Health.Health, a.Health.MaxHealth,
                     manager.Airplanes.Count - 1));
             }

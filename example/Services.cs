@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Example
 {
@@ -21,8 +19,7 @@ namespace Example
             var go = new GameObject("Services");
             go.AddComponent<ApplicationContext>();
 
-            var pool = go.AddComponent<ObjectPool>();
-            Ui.Set(pool, ObjectPoolField, Prefabs.PoolPrefabs());
+            go.AddComponent<ObjectPool>().prefabs = Prefabs.PoolPrefabs();
 
             go.AddComponent<AirframeManager>().frameData = Prefabs.FrameData();
             go.AddComponent<SaveDataManager>();
@@ -35,9 +32,6 @@ namespace Example
             go.AddComponent<ConnectionManager>().pingAddress = PingAddress;
             return go;
         }
-
-        /// <summary>The name of ObjectPool's prefab list.</summary>
-        public const string ObjectPoolField = "prefabs";
 
         private static List<KillMessage> KillMessages()
         {

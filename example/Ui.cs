@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using TMPro;
@@ -96,7 +95,7 @@ namespace Example
         public static GameObject Group(string name, Transform parent, float x, float y, float w, float h, bool hidden, params Type[] components)
         {
             var go = Rect(name, parent, x, y, w, h, typeof(CanvasGroup), typeof(TransitionGroup));
-            Set(go.GetComponent<TransitionGroup>(), "hideOnAwake", hidden);
+            go.GetComponent<TransitionGroup>().hideOnAwake = hidden;
             foreach (Type type in components)
             {
                 go.AddComponent(type);
@@ -117,78 +116,21 @@ namespace Example
         }
 
         /// <summary>
-        /// Sets an inspector field (public or [SerializeField], also private in a base class) by
-        /// reflection. Arrays and lists convert into each other.
+        /// Sets a private [SerializeField] inspector field (also one declared in a base class) by
+        /// reflection, as a scene file would set it.
         /// </summary>
         public static void Set(object target, string field, object value)
         {
-            FieldInfo info = FindField(target.GetType(), field);
-            if (info == null)
-            {
-                throw new MissingFieldException(target.GetType().Name, field);
-            }
-            info.SetValue(target, Convert(value, info.FieldType));
-        }
-
-        /// <summary>Whether the type (or a base) has a field of that name.</summary>
-        public static bool HasField(Type type, string field)
-        {
-            return FindField(type, field) != null;
-        }
-
-        private static FieldInfo FindField(Type type, string field)
-        {
-            for (Type t = type; t != null; t = t.BaseType)
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
                 FieldInfo info = t.GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
                 if (info != null)
                 {
-                    return info;
+                    info.SetValue(target, value);
+                    return;
                 }
             }
-            return null;
-        }
-
-        private static object Convert(object value, Type fieldType)
-        {
-            if (value == null || fieldType.IsInstanceOfType(value) || !(value is IEnumerable items) || value is string)
-            {
-                return value;
-            }
-
-            Type element = fieldType.IsArray ? fieldType.GetElementType()
-                : fieldType.IsGenericType ? fieldType.GetGenericArguments()[0] : null;
-            if (element == null)
-            {
-                return value;
-            }
-
-            var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-            foreach (object item in items)
-            {
-                list.Add(ConvertItem(item, element));
-            }
-            if (!fieldType.IsArray)
-            {
-                return list;
-            }
-            Array array = Array.CreateInstance(element, list.Count);
-            list.CopyTo(array, 0);
-            return array;
-        }
-
-        // A GameObject given where a component is wanted stands for that component on it.
-        private static object ConvertItem(object item, Type element)
-        {
-            if (item is GameObject go && typeof(Component).IsAssignableFrom(element))
-            {
-                return go.GetComponent(element);
-            }
-            if (item is Component c && element == typeof(GameObject))
-            {
-                return c.gameObject;
-            }
-            return item;
+            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+public class SteeringAvoidanceTests : TestWorld
+{
+    [Fact]
+    public void ReflectsOffNearWallAndHeadsBackFromOutside()
+    {
+        StartGame();
+        EngineHost.LoadScene(Example.Game.Play);
+        EngineHost.Run(0.1f);
+        GameObject enemy = Get<EnemyManager>().Enemies[0].gameObject;
+        // The plane's own steering would probe each step; the test asks instead.
+        enemy.GetComponent<SteeringController>().enabled = false;
+        var avoidance = enemy.GetComponent<SteeringAvoidance>();
+        float max = avoidance.maxVelocity;
+
+        // The right wall's inner face is at x = 100 (extent 100): 7.07 ahead along the diagonal.
+        EngineHost.Run(0.25f);
+        Vector2 toWall = avoidance.GetDesiredVelocity(new Vector2(95f, 0f), new Vector2(3f, 3f));
+        AssertNear(new Vector2(-0.70710677f, 0.70710677f) * max, toWall);
+
+        EngineHost.Run(0.25f);
+        Assert.Equal(Vector2.zero, avoidance.GetDesiredVelocity(new Vector2(95f, 0f), new Vector2(-3f, 0f)));
+
+        EngineHost.Run(0.25f);
+        Vector2 back = avoidance.GetDesiredVelocity(new Vector2(120f, 90f), new Vector2(-3f, 0f));
+        AssertNear(new Vector2(-0.8f, -0.6f) * max, back);
+    }
+
+    private static void AssertNear(Vector2 expected, Vector2 actual)
+    {
+        Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);
+    }
+}
