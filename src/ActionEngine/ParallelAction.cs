@@ -1,39 +1,14 @@
 using System;
-using System.Collections.Generic;
 
 namespace ActionEngine
 {
     /// <summary>
     /// Runs its actions together; it finishes when the last of them has finished.
     /// </summary>
-    public sealed class ParallelAction : ActionBase
+    public sealed class ParallelAction : GroupAction
     {
-        private readonly List<ActionBase> actions = new List<ActionBase>();
-
-        internal ParallelAction(ActionBase[] actions)
+        internal ParallelAction(ActionBase[] actions) : base(actions)
         {
-            if (actions != null)
-            {
-                this.actions.AddRange(actions);
-            }
-        }
-
-        /// <summary>
-        /// Adds an action that runs together with the others.
-        /// </summary>
-        public ParallelAction AddAction(ActionBase action)
-        {
-            actions.Add(action);
-            return this;
-        }
-
-        internal override void Reset()
-        {
-            base.Reset();
-            foreach (ActionBase action in actions)
-            {
-                action.Reset();
-            }
         }
 
         internal override bool OnUpdate(ref float time)

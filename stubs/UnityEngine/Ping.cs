@@ -27,18 +27,10 @@ namespace UnityEngine
         /// </summary>
         public bool isDone
         {
-            get { return time >= 0; }
-        }
-
-        /// <summary>
-        /// The round trip in milliseconds, -1 while there is no answer.
-        /// </summary>
-        public int time
-        {
             get
             {
                 reply.Wait(TimeoutMs + 500);
-                return reply.IsCompletedSuccessfully ? (int)reply.Result : -1;
+                return reply.IsCompletedSuccessfully && reply.Result >= 0;
             }
         }
 
