@@ -2,73 +2,245 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// The lobby's jobs, driven through the example's commands: what the lobby shows at start, the
+/// pilot's name, the shop, the stats screen, the leaderboard, free golds and a tester button.
+/// </summary>
 public class LobbyJobsTests : TestWorld
 {
-    private readonly ITestOutputHelper o;
-    public LobbyJobsTests(ITestOutputHelper o) { this.o = o; }
+    private const string Ranking = "{\"showRanking\": true}";
+    private const int SixHours = 6 * 3600;
 
+    /// <summary>Writes a device save (pilot "Ace") as an earlier launch would have left it, then starts.</summary>
     private void StartWith(string config, Action<SaveData> edit)
     {
-        var d = new SaveData { playerName = "Ace" };
-        edit(d);
-        File.WriteAllBytes(Path.Combine(dataPath, "save_data"), CryptoUtils.EncryptStringToBytes(JsonUtility.ToJson(d)));
+        var data = new SaveData { playerName = "Ace" };
+        edit(data);
+        File.WriteAllBytes(Path.Combine(dataPath, "save_data"), CryptoUtils.EncryptStringToBytes(JsonUtility.ToJson(data)));
         StartGame(config);
     }
 
     [Fact]
-    public void Explore2()
+    public void LobbyShowsStatusNameAndButtonsRankingAndStatsAfterFirstMatch()
     {
-        StartWith("{\"showRanking\": true}", d => { d.totalPlay = 3; d.bestKills = 7; d.totalKills = 20; d.bestSize = 12; d.totalTime = 125; d.bestTime = 65; d.bestHits=4; d.totalHits=9; d.totalSize=30; });
-        o.WriteLine(Screen());
-        o.WriteLine(Do("click StatsButton"));
-        Do("wait 1");
-        o.WriteLine(Screen());
-        o.WriteLine(Do("click StatsBackButton"));
-        Do("wait 1");
-        o.WriteLine(Do("click RankingButton"));
-        o.WriteLine(Screen());
-        Do("wait 1");
-        o.WriteLine(Screen());
-        o.WriteLine(string.Join(",", Social.Scores) + " shows " + Social.LeaderboardShows + " auth " + Get<SaveDataManager>().SocialAuthenticated);
-        o.WriteLine(Do("click FreeGoldsButton"));
-        o.WriteLine(Screen());
-        Do("wait 1");
-        o.WriteLine(Screen());
-        Do("wait 1");
-        o.WriteLine(Screen());
-        o.WriteLine(Get<SaveDataManager>().Golds + " " + Get<SaveDataManager>().LastFreeGoldsTime);
-        o.WriteLine(Do("click FreeGoldsButton"));
-        Do("wait 2");
-        o.WriteLine(Screen());
-        o.WriteLine(Do("press GoldEffect Test"));
-        o.WriteLine(Screen());
-        Do("wait 2");
-        o.WriteLine(Screen());
-        o.WriteLine(Do("press Toast Test"));
-        Do("wait 0.3");
-        o.WriteLine(Screen());
+        StartGame(Ranking);
+        string screen = Screen();
+        Assert.Contains("RankText: COPPER 4", screen);
+        Assert.Contains("GoldsNumber (row): 0", screen);
+        Assert.Contains("DiamondsNumber (row): 0", screen);
+        Assert.Matches("NameInput \\(input field\\): \"Player[0-9]{4}\"", screen);
+        Assert.Contains("PlayButton (button): Play", screen);
+        Assert.Contains("ShopButton (button): Shop", screen);
+        Assert.DoesNotContain("RankingButton", screen);
+        Assert.DoesNotContain("StatsButton", screen);
+        Assert.DoesNotContain("FreeGoldsButton", screen);
+
+        int step = RewardCalculator.GetAvgPointPerGame() * 15;
+        StartWith("{}", d => d.totalPlay = 1);
+        Assert.DoesNotContain("RankingButton", Screen());
+
+        StartWith(Ranking, d =>
+        {
+            d.totalPlay = 1;
+            d.golds = 150;
+            d.diamonds = 2;
+            d.rankPoint = step;
+        });
+        screen = Screen();
+        Assert.Contains("RankText: COPPER 3", screen);
+        Assert.Contains("GoldsNumber (row): 150", screen);
+        Assert.Contains("DiamondsNumber (row): 2", screen);
+        Assert.Contains("NameInput (input field): \"Ace\"", screen);
+        Assert.Contains("RankingButton (button): Ranking", screen);
+        Assert.Contains("StatsButton (button): Stats", screen);
     }
 
     [Fact]
-    public void Explore()
+    public void RenamedPilotIsSavedAndShownOnTheNextLaunch()
     {
         StartGame();
-        o.WriteLine(Screen());
-        Get<SaveDataManager>().TotalPlay = 1;
-        Get<SaveDataManager>().Golds = 150;
-        EngineHost.Frame();
-        Relaunch("{\"showRanking\": true}");
-        o.WriteLine(Screen());
-        o.WriteLine(Do("click ShopButton"));
-        Do("wait 1");
-        o.WriteLine(Screen());
-        o.WriteLine(Do("drag ShopScroll -600"));
-        Do("wait 1");
-        o.WriteLine(Screen());
-        o.WriteLine(Do("click BuyButton"));
+        Assert.Equal("typed \"Maverick 2\" into NameInput", Do("type NameInput Maverick 2"));
+        Assert.Equal("Maverick 2", Get<SaveDataManager>().PlayerName);
+
+        Relaunch();
+        Assert.Contains("NameInput (input field): \"Maverick 2\"", Screen());
+    }
+
+    [Fact]
+    public void ShopBuysWithGoldsSelectsOwnedFramesAndRefusesWhatCannotBePaid()
+    {
+        StartWith(null, d => d.golds = 150);
+        Do("click ShopButton");
         Do("wait 0.5");
-        o.WriteLine(Screen());
+        string screen = Screen();
+        Assert.Contains("DefaultItem (airframe, in view): default", screen);
+        Assert.Contains("SelectButton (button, not interactable): Selected", screen);
+
+        // Too dear: a toast, no golds taken, nothing owned, the shop stays.
+        Do("click HornetItem");
+        Do("wait 0.5");
+        Assert.Contains("HornetItem (airframe, in view)", Screen());
+        Do("click BuyButton");
+        Do("wait 0.5");
+        screen = Screen();
+        Assert.Contains("ToastText: Not enough golds", screen);
+        Assert.Contains("GoldsNumber (row): 150", screen);
+        Assert.Contains("HornetPriceText: 800", screen);
+        Assert.Contains("BuyButton (button): Buy", screen);
+        Assert.False(Get<SaveDataManager>().IsOwnedAirframe("hornet"));
+        Do("wait 1");
+
+        // Falcon for 100: bought, equipped, the shop closes.
+        Do("drag ShopScroll 1200");
+        Do("drag ShopScroll -600");
+        Do("wait 0.5");
+        Assert.Contains("FalconItem (airframe, in view)", Screen());
+        Do("click BuyButton");
+        Do("wait 0.5");
+        screen = Screen();
+        Assert.Contains("ToastText: You bought Falcon", screen);
+        Assert.Contains("GoldsNumber (row): 50", screen);
+        Assert.Contains("PlanePivot (plane): falcon", screen);
+        Assert.Contains("[MenuCanvas]", screen);
+        Assert.DoesNotContain("[ShopCanvas]", screen);
+        var save = Get<SaveDataManager>();
+        Assert.Equal(50, save.Golds);
+        Assert.True(save.IsOwnedAirframe("falcon"));
+        Assert.Equal("falcon", save.AirframeName);
+
+        // Reopened on the equipped frame, now without a price; the default is selected again.
+        Do("wait 2");
+        Do("click ShopButton");
+        Do("wait 0.5");
+        screen = Screen();
+        Assert.Contains("FalconItem (airframe, in view)", screen);
+        Assert.DoesNotContain("FalconPriceText", screen);
+        Assert.Contains("SelectButton (button, not interactable): Selected", screen);
+        Do("click DefaultItem");
+        Do("wait 0.5");
+        Assert.Contains("SelectButton (button): Select", Screen());
+        Do("click SelectButton");
+        Do("wait 0.5");
+        screen = Screen();
+        Assert.Contains("ToastText: Sky Cub Selected", screen);
+        Assert.Contains("PlanePivot (plane): default", screen);
+        Assert.Contains("GoldsNumber (row): 50", screen);
+        Assert.Equal("default", save.AirframeName);
+    }
+
+    [Fact]
+    public void StatsScreenShowsBestAndTotalsReadAtEachOpening()
+    {
+        StartWith(Ranking, d =>
+        {
+            d.totalPlay = 3;
+            d.bestHits = 4;
+            d.totalHits = 9;
+            d.bestKills = 7;
+            d.totalKills = 20;
+            d.bestSize = 12;
+            d.totalSize = 30;
+            d.bestTime = 65;
+            d.totalTime = 6000;
+        });
+        Do("click StatsButton");
+        Do("wait 0.5");
+        string screen = Screen();
+        Assert.Contains("StatsHitsRow (row): Hits | 4 | 9", screen);
+        Assert.Contains("StatsKillsRow (row): Kills | 7 | 20", screen);
+        Assert.Contains("StatsSizeRow (row): Size | 12 | 30", screen);
+        Assert.Contains("StatsTimeRow (row): Time | 01:05 | 100:00", screen);
+
+        Do("click StatsBackButton");
+        Do("wait 0.5");
+        Assert.DoesNotContain("[StatsCanvas]", Screen());
+        Get<SaveDataManager>().TotalKills = 21;
+        Do("click StatsButton");
+        Do("wait 0.5");
+        Assert.Contains("StatsKillsRow (row): Kills | 7 | 21", Screen());
+    }
+
+    [Fact]
+    public void RankingSignsInReportsTheBestsAndShowsTheBoards()
+    {
+        StartWith(Ranking, d =>
+        {
+            d.totalPlay = 1;
+            d.bestKills = 7;
+            d.bestSize = 12;
+        });
+        Assert.False(Social.localUser.authenticated);
+
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        Do("click RankingButton");
+        string spinning = Screen();
+        Do("wait 1");
+        Console.SetOut(console);
+
+        Assert.Contains("SpinnerText: Loading...", spinning);
+        Assert.DoesNotContain("SpinnerText", Screen());
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal(7, Social.Scores["LEADERBOARD_MOST_KILLED_ID"]);
+        Assert.Equal(12, Social.Scores["LEADERBOARD_LARGEST_SIZE_ID"]);
+        Assert.Equal(1, Social.LeaderboardShows);
+        Assert.Contains("LEADERBOARD_MOST_KILLED_ID: 7", printed.ToString());
+        Assert.True(Get<SaveDataManager>().SocialAuthenticated);
+
+        // Signed in once: the next launch signs in by itself.
+        Relaunch(Ranking);
+        Assert.True(Social.localUser.authenticated);
+    }
+
+    [Fact]
+    public void FreeGoldsPayAfterTheVideoThenCountDownSixHours()
+    {
+        StartWith(null, d => d.totalPlay = 1);
+        Assert.Contains("FreeGoldsButton (button): Free Golds | Up to 400 Golds", Screen());
+
+        Do("click FreeGoldsButton");
+        Assert.Contains("FreeGoldsButton (button, not interactable)", Screen());
+        Do("wait 1");
+        var save = Get<SaveDataManager>();
+        int golds = save.Golds;
+        Assert.InRange(golds, 133, 399);
+        Assert.InRange(TimeUtils.UnixTimeSecondsUtc() - save.LastFreeGoldsTime, 0, 2);
+        string screen = Screen();
+        Assert.Contains("ToastText: You've got " + golds + " golds", screen);
+        Assert.Matches("FreeGoldsButton \\(button, not interactable\\): Free Golds \\| 0(6:00:00|5:59:5[0-9])", screen);
+        Do("wait 1.2");
+        Assert.Contains("GoldsNumber (row): " + golds, Screen());
+
+        // A click during the countdown gives nothing.
+        Do("click FreeGoldsButton");
+        Do("wait 1.5");
+        Assert.Equal(golds, save.Golds);
+        Assert.Contains("GoldsNumber (row): " + golds, Screen());
+
+        // The countdown follows the clock and ends in a new offer.
+        save.LastFreeGoldsTime = TimeUtils.UnixTimeSecondsUtc() - SixHours + 7384;
+        Do("wait 1");
+        Assert.Matches("Free Golds \\| 02:03:0[34]", Screen());
+        save.LastFreeGoldsTime -= 7384;
+        Do("wait 1");
+        Assert.Contains("FreeGoldsButton (button): Free Golds | Up to 400 Golds", Screen());
+    }
+
+    [Fact]
+    public void TesterButtonsPlayTheGoldEffectAndAToast()
+    {
+        StartWith(null, d => d.golds = 5);
+        Do("press GoldEffect Test");
+        Assert.Contains("GoldEffect (flying): 20 icons to GoldsNumber", Screen());
+        Do("wait 2");
+        string screen = Screen();
+        Assert.Contains("GoldsNumber (row): 1005", screen);
+        Assert.DoesNotContain("(flying)", screen);
+
+        Do("press Toast Test");
+        Do("wait 0.3");
+        Assert.Contains("ToastText: Hello!", Screen());
     }
 }
