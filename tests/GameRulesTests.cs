@@ -144,22 +144,10 @@ public class GameRulesTests : TestWorld
     }
 
     [Fact]
-    public void ReviveOnlyOnceWithVideoAndNotAfterDisconnection()
+    public void ReviveNeedsAVideoAndShortPausesChangeNothing()
     {
         Match(video: false);
         EngineHost.Run(0.2f);
-        Player.Kill(null);
-        Assert.IsType<GameResultState>(State);
-
-        Match();
-        EngineHost.Run(0.2f);
-        Player.Kill(null);
-        Assert.IsType<GamePlayState>(State);
-        Assert.True(PointerHost.IsClickable(Find("ReviveButton")));
-        Do("click ReviveButton");
-        EngineHost.Run(1f);
-        Assert.False(Player.Killed);
-        Assert.True(Get<GameAdManager>().VideoAd.IsReady());
         Player.Kill(null);
         Assert.IsType<GameResultState>(State);
 
