@@ -21,11 +21,6 @@ namespace GameAnalyticsSDK
     public static class GameAnalytics
     {
         /// <summary>
-        /// Host side: whether Initialize has been called.
-        /// </summary>
-        public static bool Initialized { get; private set; }
-
-        /// <summary>
         /// Host side: events in order, as "design eventId", "design eventId value" or
         /// "progression Status progression".
         /// </summary>
@@ -35,17 +30,12 @@ namespace GameAnalyticsSDK
         [ModuleInitializer]
         internal static void SubscribeReset()
         {
-            EngineHost.OnReset += () =>
-            {
-                Initialized = false;
-                Events.Clear();
-            };
+            EngineHost.OnReset += Events.Clear;
         }
 #pragma warning restore CA2255
 
         public static void Initialize()
         {
-            Initialized = true;
             Debug.Log("GameAnalytics: initialized");
         }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
         public enum Axis
         {
             Horizontal,
-            Vertical,
         }
 
         private Vector2 rectSize = Vector2.zero;

@@ -94,8 +94,6 @@ namespace UnityEngine
 
         public Vector3 right => rotation * Vector3.right;
 
-        public Vector3 up => rotation * Vector3.up;
-
         /// <summary>
         /// The matrix taking local points to world points.
         /// </summary>

@@ -31,11 +31,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
-        internal readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component and UnityEngine.Behaviour: not the real engine.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,16 +39,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)

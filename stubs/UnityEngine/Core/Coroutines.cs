@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine types (YieldInstruction, Coroutine, WaitForSeconds, CustomYieldInstruction): not the real engine.
+// Stand-in for Unity's coroutine types (YieldInstruction, Coroutine, WaitForSeconds): not the real engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,28 +22,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             this.seconds = seconds;
-        }
-    }
-
-    /// <summary>
-    /// A wait that lasts while <see cref="keepWaiting"/> is true (checked once a frame).
-    /// </summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
         }
     }
 

@@ -17,10 +17,6 @@ namespace UnityEngine
         internal bool asset;
         internal bool activeSelfValue = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, Array.Empty<Type>())
         {
         }

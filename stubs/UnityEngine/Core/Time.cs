@@ -37,11 +37,6 @@ namespace UnityEngine
             get { return (float)realtime; }
         }
 
-        public static int frameCount
-        {
-            get { return frames; }
-        }
-
         internal static void Reset()
         {
             frames = 0;

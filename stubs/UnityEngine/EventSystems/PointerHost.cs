@@ -27,8 +27,7 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// Clicks an object: a Button (the first one up its parents) runs onClick if it is
-        /// interactable (no CanvasGroup above with interactable false); click handlers on the same
-        /// object run too. Returns whether anything took the click.
+        /// interactable; click handlers on the same object run too. Returns whether anything took the click.
         /// </summary>
         public static bool Click(GameObject target)
         {
@@ -70,7 +69,6 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             List<IPointerDownHandler> handlers = FindUp<IPointerDownHandler>(target);
-            data.Reset();
             foreach (IPointerDownHandler handler in handlers)
             {
                 handler.OnPointerDown(data);
@@ -97,7 +95,6 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             List<IPointerUpHandler> handlers = FindUp<IPointerUpHandler>(target);
-            data.Reset();
             foreach (IPointerUpHandler handler in handlers)
             {
                 handler.OnPointerUp(data);
@@ -134,12 +131,10 @@ namespace UnityEngine.EventSystems
                     handler.OnBeginDrag(data);
                 }
                 data.position = new Vector2(data.position.x + dx, data.position.y);
-                data.Reset();
                 foreach (IDragHandler handler in drags)
                 {
                     handler.OnDrag(data);
                 }
-                data.Reset();
                 foreach (IEndDragHandler handler in ends)
                 {
                     handler.OnEndDrag(data);
@@ -175,7 +170,6 @@ namespace UnityEngine.EventSystems
                         button.onClick.Invoke();
                     }
                     PointerEventData data = Pointer(0);
-                    data.Reset();
                     foreach (IPointerClickHandler handler in handlers)
                     {
                         handler.OnPointerClick(data);

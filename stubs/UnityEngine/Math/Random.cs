@@ -28,13 +28,5 @@ namespace UnityEngine
         {
             return max > min ? generator.Next(min, max) : min;
         }
-
-        /// <summary>
-        /// Restarts the generator from a seed, so a run repeats.
-        /// </summary>
-        internal static void Reset(int seed)
-        {
-            generator = new System.Random(seed);
-        }
     }
 }

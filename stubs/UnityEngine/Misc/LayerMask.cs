@@ -38,11 +38,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static implicit operator int(LayerMask layerMask)
-        {
-            return layerMask.mask;
-        }
-
         public static implicit operator LayerMask(int intVal)
         {
             return new LayerMask { mask = intVal };

@@ -2,16 +2,13 @@
 namespace UnityEngine
 {
     /// <summary>
-    /// Draws nothing. Counts as visible while enabled and its object is active: OnBecameVisible when
+    /// Draws nothing. Counts as visible while its object is active: OnBecameVisible when
     /// that starts, OnBecameInvisible when it stops.
     /// </summary>
     public class Renderer : Component
     {
         [SerializeField]
         private Material material;
-
-        [SerializeField]
-        private bool rendererEnabled = true;
 
         private bool live;
         private bool visible;
@@ -23,17 +20,6 @@ namespace UnityEngine
             set { material = value; }
         }
 
-        /// <summary>Whether the renderer draws; turning it off makes it invisible.</summary>
-        public bool enabled
-        {
-            get { return rendererEnabled; }
-            set
-            {
-                rendererEnabled = value;
-                UpdateVisible();
-            }
-        }
-
         internal override void OnActiveChanged(bool live)
         {
             base.OnActiveChanged(live);
@@ -43,7 +29,7 @@ namespace UnityEngine
 
         private void UpdateVisible()
         {
-            bool now = live && rendererEnabled;
+            bool now = live;
             if (now == visible)
             {
                 return;

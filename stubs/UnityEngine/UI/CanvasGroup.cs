@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Fades a UI subtree and switches its input: with blocksRaycasts false nothing in it takes
-    /// pointer events, with interactable false its controls do not react.
+    /// pointer events.
     /// </summary>
     public sealed class CanvasGroup : Behaviour
     {
@@ -12,9 +12,6 @@ namespace UnityEngine
 
         [SerializeField]
         private bool m_BlocksRaycasts = true;
-
-        [SerializeField]
-        private bool m_Interactable = true;
 
         /// <summary>Opacity of the subtree, 0..1.</summary>
         public float alpha
@@ -28,13 +25,6 @@ namespace UnityEngine
         {
             get => m_BlocksRaycasts;
             set => m_BlocksRaycasts = value;
-        }
-
-        /// <summary>Whether the controls in the subtree react.</summary>
-        public bool interactable
-        {
-            get => m_Interactable;
-            set => m_Interactable = value;
         }
     }
 }

@@ -16,27 +16,10 @@ namespace UnityEngine.UI
             set => m_Interactable = value;
         }
 
-        /// <summary>
-        /// True when the control itself is interactable and no enabled CanvasGroup on it or above it
-        /// turns interaction off.
-        /// </summary>
+        /// <summary>True when the control is interactable.</summary>
         internal bool IsInteractable()
         {
-            if (!m_Interactable)
-            {
-                return false;
-            }
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                foreach (CanvasGroup group in t.gameObject.GetComponents<CanvasGroup>())
-                {
-                    if (group.enabled && !group.interactable)
-                    {
-                        return false;
-                    }
-                }
-            }
-            return true;
+            return m_Interactable;
         }
     }
 }
