@@ -123,7 +123,7 @@ namespace Example
                 case "down":
                 {
                     GameObject go = Need(w, 1);
-                    Vector2 position = w.Length >= 4 ? new Vector2(Number(w, 2), Number(w, 3)) : ScreenPosition(go);
+                    Vector2 position = w.Length >= 4 ? new Vector2(Number(w, 2), Number(w, 3)) : go.transform.position.ToVec2();
                     int id = FingerDown(go.name);
                     bool taken = PointerHost.Down(go, position, id);
                     EngineHost.Frame();
@@ -284,12 +284,6 @@ namespace Example
                 rest = space < 0 ? "" : rest.Substring(space + 1);
             }
             return rest.Trim();
-        }
-
-        private static Vector2 ScreenPosition(GameObject go)
-        {
-            Vector3 p = go.transform.position;
-            return new Vector2(p.x, p.y);
         }
 
         private static int FingerDown(string name)

@@ -127,7 +127,7 @@ namespace Example
         private static void Wall(string name, Transform parent, Vector2 position, Vector2 size)
         {
             var go = Ui.Obj(name, parent, new Vector3(position.x, position.y, 0f), typeof(BoxCollider2D), typeof(DangerZone));
-            go.layer = LayerMask.NameToLayer("DeathZone");
+            go.layer = Game.DeathZoneLayer;
             go.GetComponent<BoxCollider2D>().size = size;
         }
 

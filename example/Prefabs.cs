@@ -92,7 +92,7 @@ namespace Example
         private static GameObject BuildAirframe(string frameName, int pivotCount)
         {
             var root = new GameObject(frameName);
-            root.layer = LayerMask.NameToLayer("Airplane");
+            root.layer = Game.AirplaneLayer;
 
             var body = Ui.Obj(frameName + "Body", root.transform, typeof(MeshFilter), typeof(MeshRenderer));
             body.layer = root.layer;
@@ -150,13 +150,13 @@ namespace Example
             hud.GetComponent<FixedRelativePosition>().offset = new Vector3(0f, -2.5f, 0f);
             hud.transform.localScale = Vector3.one * 0.02f;
 
-            Ui.Image("HealthBarFrame", hud.transform, 0, 10, 100, 12);
-            var health = Ui.Rect("HealthBar", hud.transform.GetChild(0), 0, 0, 100, 12, typeof(Image), typeof(AirplaneHealthBar));
+            var healthFrame = Ui.Image("HealthBarFrame", hud.transform, 0, 10, 100, 12);
+            var health = Ui.Rect("HealthBar", healthFrame.transform, 0, 0, 100, 12, typeof(Image), typeof(AirplaneHealthBar));
             health.GetComponent<AirplaneHealthBar>().airplaneHealth = root.GetComponent<AirplaneHealth>();
             health.GetComponent<AirplaneHealthBar>().maxWidth = 100f;
 
-            Ui.Image("HeatBarFrame", hud.transform, 0, -10, 100, 8);
-            var heat = Ui.Rect("HeatBar", hud.transform.GetChild(1), 0, 0, 0, 8, typeof(Image), typeof(AirplaneHeatBar));
+            var heatFrame = Ui.Image("HeatBarFrame", hud.transform, 0, -10, 100, 8);
+            var heat = Ui.Rect("HeatBar", heatFrame.transform, 0, 0, 0, 8, typeof(Image), typeof(AirplaneHeatBar));
             var heatBar = heat.GetComponent<AirplaneHeatBar>();
             heatBar.shooterController = root.GetComponent<AirplaneShooterController>();
             heatBar.maxWidth = 100f;

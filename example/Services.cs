@@ -89,12 +89,9 @@ namespace Example
             // The testers' start point, mid-screen.
             Transform testPivot = Ui.Rect("EffectTestPivot", t, 540, 960, 10, 10).transform;
 
-            var gold = FlyEffect<GoldEffect, GoldEffectTester>("GoldEffect", t, Prefabs.GoldIcon, statusBar.goldsNumber.transform);
-            gold.Item2.testPivot = testPivot;
-            var diamonds = FlyEffect<DiamondsEffect, DiamondsEffectTester>("DiamondsEffect", t, Prefabs.DiamondIcon, statusBar.diamondsNumber.transform);
-            diamonds.Item2.testPivot = testPivot;
-            var rankPoint = FlyEffect<RankPointEffect, RankPointEffectTester>("RankPointEffect", t, Prefabs.RankPointIcon, statusBar.rankText.transform);
-            rankPoint.Item2.testPivot = testPivot;
+            FlyEffect<GoldEffect, GoldEffectTester>("GoldEffect", t, Prefabs.GoldIcon, statusBar.goldsNumber.transform).testPivot = testPivot;
+            FlyEffect<DiamondsEffect, DiamondsEffectTester>("DiamondsEffect", t, Prefabs.DiamondIcon, statusBar.diamondsNumber.transform).testPivot = testPivot;
+            FlyEffect<RankPointEffect, RankPointEffectTester>("RankPointEffect", t, Prefabs.RankPointIcon, statusBar.rankText.transform).testPivot = testPivot;
             return root;
         }
 
@@ -107,7 +104,8 @@ namespace Example
             return number;
         }
 
-        private static (TEffect, TTester) FlyEffect<TEffect, TTester>(string name, Transform parent, GameObject icon, Transform destination)
+        /// <summary>A fly effect with its test button; returns the tester.</summary>
+        private static TTester FlyEffect<TEffect, TTester>(string name, Transform parent, GameObject icon, Transform destination)
             where TEffect : ItemFlyEffect
             where TTester : TestableBehavior
         {
@@ -115,7 +113,7 @@ namespace Example
             var effect = go.AddComponent<TEffect>();
             effect.itemSource = icon;
             effect.destination = destination;
-            return (effect, go.AddComponent<TTester>());
+            return go.AddComponent<TTester>();
         }
     }
 }

@@ -16,9 +16,7 @@ public class AirplaneRulesTests : TestWorld
     /// </summary>
     private Enemy[] Play()
     {
-        StartGame();
-        EngineHost.LoadScene(Example.Game.Play);
-        EngineHost.Run(0.1f);
+        StartInGameScene();
         var manager = Get<EnemyManager>();
         manager.StopAllCoroutines();
         foreach (Enemy e in manager.Enemies)

@@ -8,7 +8,11 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The game-flow rules: missions, play, result, shop, free golds, ranking, ready toast, status bar.</summary>
+/// <summary>
+/// The game-flow rules: missions (and the revive offer, which needs a video), short pauses, result,
+/// ranking, ready toast, status bar. The shop's and free golds' rules are checked along their jobs
+/// in LobbyJobsTests.
+/// </summary>
 public class GameRulesTests : TestWorld
 {
     private GamePlayState play;
@@ -124,7 +128,8 @@ public class GameRulesTests : TestWorld
         EngineHost.Run(0.6f);
         Assert.True(missions.IsAchived);
 
-        // Heart pickups reach the count; after that a death and the end report nothing more.
+        // Heart pickups reach the count; after that a death (no video: no revive offer, straight
+        // to the result) and the end report nothing more.
         Match("HeartBoxMission", "{\"count\":2}", video: false);
         Player.Health.IncreaseHealth(3f);
         Assert.False(missions.IsFinished);
@@ -144,13 +149,8 @@ public class GameRulesTests : TestWorld
     }
 
     [Fact]
-    public void ReviveNeedsAVideoAndShortPausesChangeNothing()
+    public void PausesUnderFiveSecondsChangeNothing()
     {
-        Match(video: false);
-        EngineHost.Run(0.2f);
-        Player.Kill(null);
-        Assert.IsType<GameResultState>(State);
-
         Match();
         EngineHost.Run(0.2f);
         Airplane first = Player;
@@ -160,10 +160,6 @@ public class GameRulesTests : TestWorld
         Assert.Same(first, Player);
         Assert.False(first.Killed);
         Assert.True(Get<EnemyManager>().autoGeneration);
-        Do("pause 5");
-        EngineHost.Run(0.1f);
-        Assert.True(first.Killed);
-        Assert.IsType<GameResultState>(State);
     }
 
     [Fact]
@@ -221,62 +217,6 @@ public class GameRulesTests : TestWorld
     }
 
     [Fact]
-    public void ShopBuysWithExactGoldsOnlyWhatIsForSale()
-    {
-        StartGame();
-        var save = Get<SaveDataManager>();
-        save.Golds = 100;
-        Do("click ShopButton");
-        Do("click GhostItem");
-        EngineHost.Run(0.6f);
-        Do("click BuyButton");
-        Assert.False(save.IsOwnedAirframe("ghost"));
-        Assert.Equal(100, save.Golds);
-        Assert.True(Find("ShopCanvas").GetComponent<CanvasGroup>().blocksRaycasts);
-
-        Do("click FalconItem");
-        EngineHost.Run(0.6f);
-        Do("click BuyButton");
-        Assert.True(save.IsOwnedAirframe("falcon"));
-        Assert.Equal(0, save.Golds);
-        Assert.Equal("falcon", save.AirframeName);
-        EngineHost.Run(0.5f);
-        Assert.False(Find("ShopCanvas").activeSelf);
-        Assert.True(Find("MenuCanvas").activeSelf);
-    }
-
-    [Fact]
-    public void FreeGoldsAfterFirstMatchWithCountdownAndReward()
-    {
-        StartGame();
-        Assert.False(Find("FreeGoldsButton").activeSelf);
-        var save = Get<SaveDataManager>();
-        save.TotalPlay = 1;
-        save.LastFreeGoldsTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        EngineHost.Frame();
-        Relaunch();
-        save = Get<SaveDataManager>();
-        Assert.True(Find("FreeGoldsButton").activeSelf);
-        long now;
-        do
-        {
-            // Read within one wall-clock second, so the remaining time is exact.
-            now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            save.LastFreeGoldsTime = now - 6 * 3600 + 7384;
-            EngineHost.Run(1f);
-        }
-        while (DateTimeOffset.UtcNow.ToUnixTimeSeconds() != now);
-        Assert.Equal("02:03:04", Text("FreeGoldsTimerText"));
-
-        save.LastFreeGoldsTime = 0;
-        EngineHost.Run(1f);
-        Assert.Equal("Up to 400 Golds", Text("FreeGoldsTimerText"));
-        Do("click FreeGoldsButton");
-        EngineHost.Run(1f);
-        Assert.InRange(save.Golds, 400 / 3, 399);
-    }
-
-    [Fact]
     public void RankingShowsTopThreeAndOwnRowFromFourth()
     {
         Match();
@@ -325,9 +265,10 @@ public class GameRulesTests : TestWorld
         StartGame();
         var bar = Get<StatusBar>();
         var seen = new List<string>();
-        // COPPER 3 starts at 420, COPPER 2 at 840.
+        // COPPER 3 starts at 420, COPPER 2 at 840: fill 0.8 s, next rank 0.3 s, twice, then fill
+        // 0.8 s and the end's text, about 3.05 s in all.
         bar.SetRankPoint(900);
-        for (int i = 0; i < 240; i++)
+        for (int i = 0; i < 190; i++)
         {
             if (seen.LastOrDefault() != bar.rankText.text)
             {

@@ -12,15 +12,6 @@ public class LobbyJobsTests : TestWorld
     private const string Ranking = "{\"showRanking\": true}";
     private const int SixHours = 6 * 3600;
 
-    /// <summary>Writes a device save (pilot "Ace") as an earlier launch would have left it, then starts.</summary>
-    private void StartWith(string config, Action<SaveData> edit)
-    {
-        var data = new SaveData { playerName = "Ace" };
-        edit(data);
-        File.WriteAllBytes(Path.Combine(dataPath, "save_data"), CryptoUtils.EncryptStringToBytes(JsonUtility.ToJson(data)));
-        StartGame(config);
-    }
-
     [Fact]
     public void LobbyShowsStatusNameAndButtonsRankingAndStatsAfterFirstMatch()
     {
@@ -70,12 +61,22 @@ public class LobbyJobsTests : TestWorld
     [Fact]
     public void ShopBuysWithGoldsSelectsOwnedFramesAndRefusesWhatCannotBePaid()
     {
-        StartWith(null, d => d.golds = 150);
+        StartWith(null, d => d.golds = 100);
+        var save = Get<SaveDataManager>();
         Do("click ShopButton");
         Do("wait 0.5");
         string screen = Screen();
         Assert.Contains("DefaultItem (airframe, in view): default", screen);
         Assert.Contains("SelectButton (button, not interactable): Selected", screen);
+
+        // Not for sale: no golds taken, nothing owned, the shop stays.
+        Do("click GhostItem");
+        Do("click BuyButton");
+        screen = Screen();
+        Assert.Contains("GhostItem (airframe, in view)", screen);
+        Assert.Contains("BuyButton (button): Buy", screen);
+        Assert.Equal(100, save.Golds);
+        Assert.False(save.IsOwnedAirframe("ghost"));
 
         // Too dear: a toast, no golds taken, nothing owned, the shop stays.
         Do("click HornetItem");
@@ -85,13 +86,13 @@ public class LobbyJobsTests : TestWorld
         Do("wait 0.5");
         screen = Screen();
         Assert.Contains("ToastText: Not enough golds", screen);
-        Assert.Contains("GoldsNumber (row): 150", screen);
+        Assert.Contains("GoldsNumber (row): 100", screen);
         Assert.Contains("HornetPriceText: 800", screen);
         Assert.Contains("BuyButton (button): Buy", screen);
-        Assert.False(Get<SaveDataManager>().IsOwnedAirframe("hornet"));
+        Assert.False(save.IsOwnedAirframe("hornet"));
         Do("wait 1");
 
-        // Falcon for 100: bought, equipped, the shop closes.
+        // Falcon for exactly the 100 golds left: bought, equipped, the shop closes.
         Do("drag ShopScroll 1200");
         Do("drag ShopScroll -600");
         Do("wait 0.5");
@@ -100,12 +101,11 @@ public class LobbyJobsTests : TestWorld
         Do("wait 0.5");
         screen = Screen();
         Assert.Contains("ToastText: You bought Falcon", screen);
-        Assert.Contains("GoldsNumber (row): 50", screen);
+        Assert.Contains("GoldsNumber (row): 0", screen);
         Assert.Contains("PlanePivot (plane): falcon", screen);
         Assert.Contains("[MenuCanvas]", screen);
         Assert.DoesNotContain("[ShopCanvas]", screen);
-        var save = Get<SaveDataManager>();
-        Assert.Equal(50, save.Golds);
+        Assert.Equal(0, save.Golds);
         Assert.True(save.IsOwnedAirframe("falcon"));
         Assert.Equal("falcon", save.AirframeName);
 
@@ -125,7 +125,7 @@ public class LobbyJobsTests : TestWorld
         screen = Screen();
         Assert.Contains("ToastText: Sky Cub Selected", screen);
         Assert.Contains("PlanePivot (plane): default", screen);
-        Assert.Contains("GoldsNumber (row): 50", screen);
+        Assert.Contains("GoldsNumber (row): 0", screen);
         Assert.Equal("default", save.AirframeName);
     }
 
@@ -219,10 +219,17 @@ public class LobbyJobsTests : TestWorld
         Assert.Equal(golds, save.Golds);
         Assert.Contains("GoldsNumber (row): " + golds, Screen());
 
-        // The countdown follows the clock and ends in a new offer.
-        save.LastFreeGoldsTime = TimeUtils.UnixTimeSecondsUtc() - SixHours + 7384;
-        Do("wait 1");
-        Assert.Matches("Free Golds \\| 02:03:0[34]", Screen());
+        // The countdown follows the clock (7384 s left, read within one wall-clock second, shows
+        // 02:03:04) and ends in a new offer.
+        long now;
+        do
+        {
+            now = TimeUtils.UnixTimeSecondsUtc();
+            save.LastFreeGoldsTime = now - SixHours + 7384;
+            Do("wait 1");
+        }
+        while (TimeUtils.UnixTimeSecondsUtc() != now);
+        Assert.Contains("Free Golds | 02:03:04", Screen());
         save.LastFreeGoldsTime -= 7384;
         Do("wait 1");
         Assert.Contains("FreeGoldsButton (button): Free Golds | Up to 400 Golds", Screen());

@@ -4,11 +4,14 @@ using Xunit;
 
 public class MatchJobsTests : TestWorld
 {
-    /// <summary>From the lobby's Play button into a running match; the player's plane.</summary>
+    /// <summary>
+    /// From the lobby's Play button into a running match (the plane flies off for 1.5 s, then
+    /// GameScene loads); the player's plane.
+    /// </summary>
     private static Player StartMatch()
     {
         Do("click PlayButton");
-        Do("wait 2");
+        Do("wait 1.6");
         return Get<AirplaneManager>().CurrentPlayer;
     }
 
@@ -87,13 +90,13 @@ public class MatchJobsTests : TestWorld
     [Fact]
     public void ResultRewardsAreSavedAndShownInTheLobby()
     {
-        StartGame();
-        var save = Get<SaveDataManager>();
-        int copper3 = Get<DataManager>().rankDataList[1].minRankPoint;
-        save.Golds = 100;
-        save.RankPoint = copper3 - 1;
-        EngineHost.Frame();
-        Relaunch();
+        // COPPER 3 starts at 15 average games' points.
+        int copper3 = RewardCalculator.GetAvgPointPerGame() * 15;
+        StartWith(null, d =>
+        {
+            d.golds = 100;
+            d.rankPoint = copper3 - 1;
+        });
         Assert.Contains("RankText: COPPER 4", Screen());
 
         StartMatch();
@@ -108,7 +111,7 @@ public class MatchJobsTests : TestWorld
         Assert.True(golds >= 5 && points >= 2);
 
         Do("click ContinueButton");
-        save = Get<SaveDataManager>();
+        var save = Get<SaveDataManager>();
         Assert.Equal(100 + golds, save.Golds);
         Assert.Equal(copper3 - 1 + points, save.RankPoint);
 

@@ -8,9 +8,7 @@ public class PointerInputTests : TestWorld
     [Fact]
     public void GamePadSteersAndShootsThePlayer()
     {
-        StartGame();
-        EngineHost.LoadScene(Example.Game.Play);
-        EngineHost.Run(0.1f);
+        StartInGameScene();
         GameObject padGo = Find("GamePad");
         var pad = padGo.GetComponent<MobileGamePad>();
         Player player = Get<GamePlayState>().CurrentPlayer;

@@ -7,8 +7,6 @@ using Xunit;
 
 public class SaveAndDataTests : TestWorld
 {
-    private string SavePath => Path.Combine(dataPath, "save_data");
-
     [Fact]
     public void EditorSaveIsPlainJsonAndRoundTrips()
     {

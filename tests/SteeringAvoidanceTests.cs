@@ -6,9 +6,7 @@ public class SteeringAvoidanceTests : TestWorld
     [Fact]
     public void ReflectsOffNearWallAndHeadsBackFromOutside()
     {
-        StartGame();
-        EngineHost.LoadScene(Example.Game.Play);
-        EngineHost.Run(0.1f);
+        StartInGameScene();
         GameObject enemy = Get<EnemyManager>().Enemies[0].gameObject;
         // The plane's own steering would probe each step; the test asks instead.
         enemy.GetComponent<SteeringController>().enabled = false;

@@ -43,6 +43,26 @@ public abstract class TestWorld : IDisposable
         }
     }
 
+    /// <summary>The save file the game reads and writes in the persistent data folder.</summary>
+    protected string SavePath => Path.Combine(dataPath, "save_data");
+
+    /// <summary>Writes a device save (pilot "Ace") as an earlier launch would have left it, then starts.</summary>
+    protected void StartWith(string remoteConfigJson, Action<SaveData> edit)
+    {
+        var data = new SaveData { playerName = "Ace" };
+        edit(data);
+        File.WriteAllBytes(SavePath, CryptoUtils.EncryptStringToBytes(JsonUtility.ToJson(data)));
+        StartGame(remoteConfigJson);
+    }
+
+    /// <summary>Boots and loads GameScene straight away, without the lobby, and runs its first 0.1 s.</summary>
+    protected void StartInGameScene()
+    {
+        StartGame(loadLobby: false);
+        EngineHost.LoadScene(Example.Game.Play);
+        EngineHost.Run(0.1f);
+    }
+
     /// <summary>A second launch over the same persistent data folder.</summary>
     protected void Relaunch(string remoteConfigJson = null)
     {

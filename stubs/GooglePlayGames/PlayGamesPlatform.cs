@@ -10,25 +10,17 @@ namespace GooglePlayGames
     /// </summary>
     public sealed class PlayGamesPlatform
     {
-        private static PlayGamesPlatform instance;
+        private static readonly PlayGamesPlatform instance = new PlayGamesPlatform();
 
         public static bool DebugLogEnabled { get; set; }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (instance == null)
-            {
-                instance = new PlayGamesPlatform();
-            }
             Debug.Log("PlayGamesPlatform: initialized");
         }
 
         public static PlayGamesPlatform Activate()
         {
-            if (instance == null)
-            {
-                instance = new PlayGamesPlatform();
-            }
             Social.PlatformActive = true;
             Debug.Log("PlayGamesPlatform: activated");
             return instance;

@@ -21,7 +21,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// True once the address has answered. The first reads wait (at most the 1 s timeout) for
+        /// True once the address has answered. The first reads wait (at most 1.5 s) for
         /// the request to finish: the host runs frames faster than real time, and a loopback answer
         /// must not lose a race against game time.
         /// </summary>

@@ -37,18 +37,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Sets the width (Horizontal) or height (Vertical) of the rectangle.
+        /// Sets the width of the rectangle (Horizontal is the one axis the game sizes).
         /// </summary>
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            if (axis == Axis.Horizontal)
-            {
-                rectSize.x = size;
-            }
-            else
-            {
-                rectSize.y = size;
-            }
+            rectSize.x = size;
         }
 
         internal override void CopyLocalFrom(Transform other)

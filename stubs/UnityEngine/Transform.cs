@@ -131,10 +131,7 @@ namespace UnityEngine
         {
             Vector3 inParent = HasParent ? parentTransform.InverseTransformPoint(point) : point;
             Vector3 unrotated = Quaternion.Inverse(localRotationValue) * (inParent - localPositionValue);
-            return new Vector3(
-                Divide(unrotated.x, localScaleValue.x),
-                Divide(unrotated.y, localScaleValue.y),
-                Divide(unrotated.z, localScaleValue.z));
+            return Divide(unrotated, localScaleValue);
         }
 
         public Transform GetChild(int index)
@@ -185,15 +182,7 @@ namespace UnityEngine
             {
                 position = worldPosition;
                 rotation = worldRotation;
-                if (HasParent)
-                {
-                    Vector3 parentScale = parent.lossyScale;
-                    worldScale = new Vector3(
-                        Divide(worldScale.x, parentScale.x),
-                        Divide(worldScale.y, parentScale.y),
-                        Divide(worldScale.z, parentScale.z));
-                }
-                localScaleValue = worldScale;
+                localScaleValue = HasParent ? Divide(worldScale, parent.lossyScale) : worldScale;
             }
 
             gameObject.OnParentChanged();
@@ -221,6 +210,14 @@ namespace UnityEngine
             localRotationValue = other.localRotationValue;
             localScaleValue = other.localScaleValue;
             localEulerHint = other.localEulerHint;
+        }
+
+        /// <summary>
+        /// Component-wise value / by, with 0 where by is 0.
+        /// </summary>
+        private static Vector3 Divide(Vector3 value, Vector3 by)
+        {
+            return new Vector3(Divide(value.x, by.x), Divide(value.y, by.y), Divide(value.z, by.z));
         }
 
         private static float Divide(float value, float by)

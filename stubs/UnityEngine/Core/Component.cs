@@ -20,7 +20,7 @@ namespace UnityEngine
         }
 
         /// <summary>The GameObject this component is attached to.</summary>
-        public GameObject gameObject { get; internal set; }
+        public GameObject gameObject { get; private set; }
 
         /// <summary>The Transform of this component's GameObject.</summary>
         public Transform transform

@@ -42,14 +42,15 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Destroys every object (assets too) and resets time, scenes, layers, keys, the editor flag, the data
-        /// path (a new temporary folder) and the start-of-frame queue; then raises <see cref="OnReset"/>.
+        /// Destroys every object (assets too) and resets time, scenes, layers, keys, the log filter, the editor
+        /// flag, the data path (a new temporary folder) and the start-of-frame queue; then raises <see cref="OnReset"/>.
         /// </summary>
         public static void Reset()
         {
             World.Reset();
             Input.Reset();
             LayerMask.Reset();
+            Debug.Reset();
             IsEditor = false;
             persistentDataPath = NewDataPath();
             openedUrls.Clear();

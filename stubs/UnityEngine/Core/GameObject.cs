@@ -208,7 +208,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (Transform child in go.transform.children.ToArray())
+            foreach (Transform child in go.transform.children)
             {
                 if (Collect(child.gameObject, includeInactive, result, firstOnly))
                 {

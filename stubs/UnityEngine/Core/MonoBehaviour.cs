@@ -65,20 +65,17 @@ namespace UnityEngine
         /// <summary>Calls a message method if this type (or a base class) declares it.</summary>
         internal void Send(string message, object arg = null)
         {
-            if (table == null)
-            {
-                table = MessageTable.For(GetType());
-            }
-            table.Call(this, message, arg);
+            Table.Call(this, message, arg);
         }
 
         internal bool Has(string message)
         {
-            if (table == null)
-            {
-                table = MessageTable.For(GetType());
-            }
-            return table.Find(message) != null;
+            return Table.Find(message) != null;
+        }
+
+        private MessageTable Table
+        {
+            get { return table ??= MessageTable.For(GetType()); }
         }
 
         /// <summary>Awake once, then OnEnable if enabled: when the object becomes live.</summary>

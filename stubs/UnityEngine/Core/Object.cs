@@ -133,7 +133,7 @@ namespace UnityEngine
         /// <summary>The first live object of type T in the loaded scene or the kept objects; never a prefab asset.</summary>
         public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object
         {
-            foreach (GameObject go in World.objects.ToArray())
+            foreach (GameObject go in World.objects)
             {
                 if (go.IsDestroyed || go.IsAsset || (!includeInactive && !go.activeInHierarchy))
                 {

@@ -54,9 +54,7 @@ namespace UnityEngine
             constructing = go;
             try
             {
-                var component = (Component)Activator.CreateInstance(type, true);
-                component.gameObject = go;
-                return component;
+                return (Component)Activator.CreateInstance(type, true);
             }
             finally
             {
@@ -115,9 +113,7 @@ namespace UnityEngine
                 throw new InvalidOperationException("Add " + type.Name + " to '" + go.name + "' before parenting it, or create it with new GameObject(name, typeof(" + type.Name + ")).");
             }
             var replacement = (Transform)CreateComponent(go, type);
-            replacement.localPosition = old.localPosition;
-            replacement.localRotation = old.localRotation;
-            replacement.localScale = old.localScale;
+            replacement.CopyLocalFrom(old);
             if (old.notified)
             {
                 old.notified = false;

@@ -47,7 +47,7 @@ namespace UnityEngine.EventSystems
         public static bool EndEdit(GameObject inputField, string text)
         {
             InputField field = inputField != null ? inputField.GetComponent<InputField>() : null;
-            if (field == null || !field.enabled || !TakesPointer(inputField) || !field.IsInteractable())
+            if (field == null || !field.enabled || !TakesPointer(inputField) || !field.interactable)
             {
                 return false;
             }
@@ -162,7 +162,7 @@ namespace UnityEngine.EventSystems
                 }
                 // The first object with a button or a click handler takes the event, even when its
                 // button is not interactable: the click does not go further up.
-                bool buttonRuns = hasButton && button.IsInteractable();
+                bool buttonRuns = hasButton && button.interactable;
                 if (run)
                 {
                     if (buttonRuns)

@@ -79,14 +79,6 @@ namespace UnityEngine
             Logger.filterLogType = LogType.Log;
         }
 
-#pragma warning disable CA2255
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void SubscribeReset()
-        {
-            EngineHost.OnReset += Reset;
-        }
-#pragma warning restore CA2255
-
         private static void Write(LogType type, object message)
         {
             if (!Logger.Allows(type))

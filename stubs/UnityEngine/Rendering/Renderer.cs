@@ -10,7 +10,6 @@ namespace UnityEngine
         [SerializeField]
         private Material material;
 
-        private bool live;
         private bool visible;
 
         /// <summary>The material drawn with (shared, not copied).</summary>
@@ -23,20 +22,13 @@ namespace UnityEngine
         internal override void OnActiveChanged(bool live)
         {
             base.OnActiveChanged(live);
-            this.live = live;
-            UpdateVisible();
-        }
-
-        private void UpdateVisible()
-        {
-            bool now = live;
-            if (now == visible)
+            if (live == visible)
             {
                 return;
             }
 
-            visible = now;
-            gameObject.SendMessageInternal(now ? "OnBecameVisible" : "OnBecameInvisible");
+            visible = live;
+            gameObject.SendMessageInternal(live ? "OnBecameVisible" : "OnBecameInvisible");
         }
     }
 }

@@ -15,11 +15,5 @@ namespace UnityEngine.UI
             get => m_Interactable;
             set => m_Interactable = value;
         }
-
-        /// <summary>True when the control is interactable.</summary>
-        internal bool IsInteractable()
-        {
-            return m_Interactable;
-        }
     }
 }
