@@ -38,7 +38,8 @@ namespace Example
             return output.Text.ToString();
         }
 
-        // What the 3D view shows that matters to a player: the lobby's plane, the player's plane.
+        // What the 3D view shows that matters to a player: the lobby's plane, the player's plane and
+        // what is in view around it.
         private static void PrintWorld(Output output)
         {
             var lobby = Object.FindObjectOfType<LobbyScene>();
@@ -55,12 +56,70 @@ namespace Example
             {
                 Airplane a = player.Airplane;
                 Vector3 p = player.transform.position;
-                int heading = (((int)System.Math.Round(a.Motor.GetCurrentDirection()) % 360) + 360) % 360;
                 Line(output, "World", 1, FrameName(player.gameObject.name), "your plane", string.Format(CultureInfo.InvariantCulture,
-                    "{0} at ({1:0}, {2:0}) heading {3} deg, size {4}, health {5:0}/{6:0}, {7} other planes",
-                    FrameName(a.LastFrameName ?? ""), p.x, p.y, heading, a.SizeScore, a.Health.Health, a.Health.MaxHealth,
+                    "{0}, {1} other planes", Describe(a, string.Format(CultureInfo.InvariantCulture, "({0:0}, {1:0})", p.x, p.y)),
                     manager.Airplanes.Count - 1));
+                PrintInView(output, manager, a);
             }
+        }
+
+        // What the game camera shows around your plane: the other live planes nearest first, the
+        // heart boxes, and the cubes as a count. Offsets are in world units, dx east and dy north.
+        private static void PrintInView(Output output, AirplaneManager manager, Airplane mine)
+        {
+            var gameCamera = Object.FindObjectOfType<GameCamera>();
+            Camera camera = gameCamera != null ? gameCamera.GetComponent<Camera>() : null;
+            if (camera == null)
+            {
+                return;
+            }
+            Vector3 c = camera.transform.position;
+            Vector2 me = mine.Position;
+            bool InView(Vector3 w)
+            {
+                float halfHeight = (w.z - c.z) * Mathf.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad);
+                float halfWidth = halfHeight * Screen.width / Screen.height;
+                return Mathf.Abs(w.x - c.x) <= halfWidth && Mathf.Abs(w.y - c.y) <= halfHeight;
+            }
+            string Offset(Vector3 w)
+            {
+                return string.Format(CultureInfo.InvariantCulture, "({0:+0;-0;0}, {1:+0;-0;0}) from you", w.x - me.x, w.y - me.y);
+            }
+
+            var planes = manager.Airplanes
+                .Where(o => o != mine && !o.Killed && o.gameObject.activeInHierarchy && InView(o.transform.position))
+                .OrderBy(o => (o.Position - me).magnitude);
+            foreach (Airplane other in planes)
+            {
+                Line(output, "World", 2, other.AirplaneName, "plane", Describe(other, Offset(other.transform.position)));
+            }
+
+            int cubes = 0;
+            foreach (GameObject go in EngineHost.AllObjects())
+            {
+                var item = go.GetComponent<MovableItem>();
+                if (item == null || !item.isActive || !go.activeInHierarchy || !InView(go.transform.position))
+                {
+                    continue;
+                }
+                if (item is HeartBox)
+                {
+                    Line(output, "World", 2, FrameName(go.name), "heart box", "at " + Offset(go.transform.position));
+                }
+                else if (item is Cube)
+                {
+                    cubes++;
+                }
+            }
+            Line(output, "World", 2, "Cubes", "in view", cubes.ToString(CultureInfo.InvariantCulture));
+        }
+
+        // A plane's frame, where it is, heading, size and health.
+        private static string Describe(Airplane a, string at)
+        {
+            int heading = (((int)System.Math.Round(a.Motor.GetCurrentDirection()) % 360) + 360) % 360;
+            return string.Format(CultureInfo.InvariantCulture, "{0} at {1}, heading {2} deg, size {3}, health {4:0}/{5:0}",
+                FrameName(a.LastFrameName ?? ""), at, heading, a.SizeScore, a.Health.Health, a.Health.MaxHealth);
         }
 
         private static string FrameName(string name)
