@@ -68,7 +68,9 @@ public sealed class AirframeReplacer : PoolObjectBehavior
     /// <param name="frameName">下一个机贤的名字</param>
     public void ReplaceFrame(string frameName = "default")
     {
-        // The container is emptied first so that only the new body sits under it.
+        // The body from an earlier call goes back to the pool, un-highlighted, then the container
+        // is emptied so that only the new body sits under it.
+        OnPooled();
         TransformUtils.RemoveAllChildren(container);
         GameObject newFrame = airframeManager.PickAirframe(frameName, transform.position);
         Transform t = newFrame.transform;

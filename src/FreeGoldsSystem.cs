@@ -45,6 +45,10 @@ public sealed class FreeGoldsSystem : MonoBehaviour
     }
   }
 
+  void OnDestroy () {
+    FirebaseProxy.ConfigLoadHandlers -= InitializeFreeGolds;
+  }
+
   void InitializeFreeGolds () {
     rewardGolds = RemoteConfig.FreeGoldsMaxGolds();
     // Shown only after at least one game has been played and the remote reward is positive.

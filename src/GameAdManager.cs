@@ -248,6 +248,7 @@ public sealed class VideoAd
     {
         Debug.LogFormat("Ad: FailedToPlay: {0}", errorMsg);
         Load(true);
+        NotifyFailure();
     }
 
     private void HandleAdRewarded(string adUnitId, string label, float amount)

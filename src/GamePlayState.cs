@@ -99,6 +99,12 @@ public sealed class GamePlayState : SceneState
         isPlayerInDangerZone = false;
         hits = 0;
         kills = 0;
+        revivedOnce = false;
+        // A disconnection in the last match turned enemy generation off.
+        if (isDisconnected)
+            enemyManager.autoGeneration = true;
+        isDisconnected = false;
+        bypassDisconnectionCheck = false;
         startTime = Time.time;
         CreatePlayer(0f);
 

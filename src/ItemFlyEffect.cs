@@ -55,9 +55,9 @@ public abstract class ItemFlyEffect : MonoBehaviour
 			float num3 = UnityEngine.Random.Range(0.4f, 0.6f);
 			if (i == 0)
 			{
-				// Start delay + fly time + 0.35, which is the 0.15 burst plus the 0.3 hold before
+				// Start delay + fly time + 0.45, which is the 0.15 burst plus the 0.3 hold before
 				// the fly.
-				float num4 = num2 + num3 + 0.35f;
+				float num4 = num2 + num3 + 0.45f;
 				OnFirstItemEnd(num4);
 			}
 			// x and y are tweened apart, with x read from the destination every step, so the item
@@ -87,8 +87,11 @@ public abstract class ItemFlyEffect : MonoBehaviour
 			rectTransform.gameObject.SetActive(true);
 			return rectTransform;
 		}
-		// An empty pool grows without limit rather than failing.
-		return CreateItem();
+		// An empty pool grows without limit rather than failing; the clone of the hidden template
+		// is shown like a pooled item.
+		RectTransform item = CreateItem();
+		item.gameObject.SetActive(true);
+		return item;
 	}
 
 	private void PoolItem(RectTransform item)

@@ -42,6 +42,10 @@ public sealed class LobbyScene : MonoBehaviour
     }
   }
   
+  void OnDestroy () {
+    FirebaseProxy.ConfigLoadHandlers -= SetUserProperties;
+  }
+
   void SetUserProperties () {
     FirebaseAnalytics.SetUserProperty("totalPlay", saveDataManager.TotalPlay.ToString());
     FirebaseAnalytics.SetUserProperty("bestKills", saveDataManager.BestKills.ToString());

@@ -48,6 +48,12 @@ public sealed class MenuCanvas : CanvasBase
             FirebaseProxy.ConfigLoadHandlers += UpdateButtons;
     }
 
+    void OnDestroy()
+    {
+        FirebaseProxy.ConfigLoadHandlers -= UpdateButtons;
+        FirebaseProxy.ConfigLoadHandlers -= ShowBanner;
+    }
+
     private void UpdateButtons()
     {
         // Requires at least one finished play before ranking or stats show.

@@ -49,9 +49,9 @@ public sealed class MissionSystem : MonoBehaviour
 
     private void LoadMission()
     {
-        if (saveDataManager.MissionName.IsEmpty())
+        if (missionGenerator.GenerateMission(saveDataManager.MissionName) == null)
         {
-            // first run.
+            // first run, or a stored name that matches no mission.
             NewMission();
             SaveMission();
         }
@@ -70,7 +70,9 @@ public sealed class MissionSystem : MonoBehaviour
         // ClearCount feeds the choice so missions with a higher minimum clear count can be
         // filtered in by progress.
         missionName = newMissionName == null ? missionGenerator.GenerateMissionName(ClearCount) : newMissionName;
-        missionGenerator.GenerateMission(missionName);
+        // A debug name that matches no mission gets a generated one instead.
+        if (missionGenerator.GenerateMission(missionName) == null)
+            missionName = missionGenerator.GenerateMissionName(ClearCount);
         missionParameters = missionGenerator.GenerateMissionParameters(missionName, ClearCount);
     }
 

@@ -59,7 +59,13 @@ public sealed class MobileGamePad : MonoBehaviour, IPointerDownHandler, IEventSy
 	{
 		if (pause)
 		{
+			// A held stick is released, so listeners hear OnJoystickUp as on a pointer up.
+			bool held = currentPointer != null;
 			ResetState();
+			if (held && this.OnJoystickUp != null)
+			{
+				this.OnJoystickUp();
+			}
 		}
 	}
 

@@ -272,7 +272,7 @@ public sealed class SaveDataManager : MonoBehaviour
     {
         dataManager = ServiceLocator.GetService<DataManager>();
         // Loads the disk file, or builds and writes a starting save if the file is absent or
-        // unreadable.
+        // unreadable (an unreadable file is kept as save_data.bak).
         saveData = serializer.Load(CreateInitialData);
 
         // The test airframe changes memory only and is not marked dirty, though any later save
@@ -316,8 +316,7 @@ public sealed class SaveDataManager : MonoBehaviour
 
     public void Save()
     {
-        serializer.Save(saveData);
-        isDirty = false;
+        isDirty = !serializer.Save(saveData);
     }
 
     public void SetDirty()

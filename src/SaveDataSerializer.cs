@@ -29,9 +29,10 @@ public sealed class SaveDataSerializer
             }
             catch (Exception e)
             {
-                // Any read, decrypt or parse error falls through and overwrites the file with
-                // starting data.
+                // Any read, decrypt or parse error keeps the unreadable file as save_data.bak,
+                // then falls through and writes starting data.
                 Debug.LogException(e);
+                File.Move(savePath, savePath + ".bak", true);
             }
         }
 
@@ -41,7 +42,10 @@ public sealed class SaveDataSerializer
         return initialData;
     }
 
-    public void Save(SaveData data)
+    /// <summary>
+    /// Returns false when the file could not be written.
+    /// </summary>
+    public bool Save(SaveData data)
     {
         var path = GetSavePath();
 
@@ -50,11 +54,13 @@ public sealed class SaveDataSerializer
             var json = JsonUtility.ToJson(data);
             var bytes = Application.isEditor ? Encoding.UTF8.GetBytes(json) : CryptoUtils.EncryptStringToBytes(json);
             File.WriteAllBytes(path, bytes);
+            return true;
         }
         catch (Exception e)
         {
-            // Write errors are only logged; the caller still clears its dirty flag.
+            // Write errors are logged and reported, so the caller stays dirty and tries again.
             Debug.LogException(e);
+            return false;
         }
     }
 

@@ -154,13 +154,12 @@ public sealed class ScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandl
     }
 
     /// <summary>
-    /// Item i of n sits at i/(n-1); with 5 items, index 2 gives 0.5. With one item this divides by
-    /// zero.
+    /// Item i of n sits at i/(n-1); with 5 items, index 2 gives 0.5. A single item sits at 0.
     /// </summary>
     private float GetItemPos(int index)
     {
         int itemCount = scrollRect.content.childCount;
-        return (float) index / (itemCount - 1);
+        return itemCount > 1 ? (float) index / (itemCount - 1) : 0f;
     }
 
     private static int _AdjustIndex(float pos, int itemCount)

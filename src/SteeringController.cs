@@ -43,9 +43,8 @@ public sealed class SteeringController : MonoBehaviour
 			zero += steeringBehavior.ComputeDesiredVelocity(position, velocity);
 		}
 		// Only the angle of the summed vector is used; its length only weights the behaviors
-		// against one another. An all-zero sum gives Atan2(0,0) = 0°, which turns the plane to
-		// face +x.
-		float num = Mathf.Atan2(zero.y, zero.x) * 57.29578f;
+		// against one another. An all-zero sum keeps the current heading.
+		float num = zero.x == 0f && zero.y == 0f ? motor.direction : Mathf.Atan2(zero.y, zero.x) * 57.29578f;
 		// SmoothDampAngle wraps across ±180°, so 170° to -170° turns 20° rather than 340°.
 		motor.direction = Mathf.SmoothDampAngle(motor.direction, num, ref dirVelo, responsiveTime);
 		debug_desiredVelocity = zero;

@@ -241,9 +241,11 @@ public class LobbyJobsTests : TestWorld
         StartWith(null, d => d.golds = 5);
         Do("press GoldEffect Test");
         Assert.Contains("GoldEffect (flying): 20 icons to GoldsNumber", Screen());
+        Do("press GoldEffect Test");
+        Assert.Contains("GoldEffect (flying): 40 icons to GoldsNumber", Screen());
         Do("wait 2");
         string screen = Screen();
-        Assert.Contains("GoldsNumber (row): 1005", screen);
+        Assert.Contains("GoldsNumber (row): 2005", screen);
         Assert.DoesNotContain("(flying)", screen);
 
         Do("press Toast Test");

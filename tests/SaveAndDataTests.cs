@@ -53,6 +53,19 @@ public class SaveAndDataTests : TestWorld
         Assert.Matches(new Regex("^Player[0-9]{4}$"), save.PlayerName);
         var rewritten = JsonUtility.FromJson<SaveData>(CryptoUtils.DecryptStringFromBytes(File.ReadAllBytes(SavePath)));
         Assert.Equal(save.PlayerName, rewritten.playerName);
+        Assert.Equal("not a save", File.ReadAllText(SavePath + ".bak"));
+    }
+
+    [Fact]
+    public void SaveThatFailsToWriteIsWrittenOnceItCan()
+    {
+        Directory.CreateDirectory(SavePath);
+        StartGame();
+        Directory.Delete(SavePath);
+        EngineHost.Frame();
+
+        var stored = JsonUtility.FromJson<SaveData>(CryptoUtils.DecryptStringFromBytes(File.ReadAllBytes(SavePath)));
+        Assert.Equal(Get<SaveDataManager>().PlayerName, stored.playerName);
     }
 
     [Fact]
@@ -111,5 +124,10 @@ public class SaveAndDataTests : TestWorld
         MissionBase mission = second.CreateMissionInstance();
         Assert.Equal(name, mission.GetType().Name);
         Assert.Equal(description, mission.GetDescription());
+
+        StartWith(null, d => d.missionName = "RetiredMission");
+        name = Get<MissionSystem>().CurrentMission;
+        Assert.Equal(name, Get<MissionSystem>().CreateMissionInstance().GetType().Name);
+        Assert.Equal(name, Get<SaveDataManager>().MissionName);
     }
 }

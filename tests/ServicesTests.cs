@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +49,19 @@ public class ServicesTests : TestWorld
         Assert.True(RemoteConfig.AlwaysNewMission());
         Assert.Equal(0.5f, RemoteConfig.PlayerExtraDamage());
         Assert.Equal(0.8f, RemoteConfig.PlayerMinDamage());
+    }
+
+    [Fact]
+    public void LeavingTheLobbyBeforeConfigLoadsLeavesNoDestroyedObjectWaiting()
+    {
+        StartGame(loadLobby: false);
+        EngineHost.LoadScene(Example.Game.Lobby);
+        EngineHost.Frame();
+        Assert.False(FirebaseProxy.IsConfigLoaded);
+        EngineHost.LoadScene(Example.Game.Play);
+
+        var waiting = (Action)typeof(FirebaseProxy).GetField("ConfigLoadHandlers", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        Assert.DoesNotContain(waiting?.GetInvocationList() ?? new Delegate[0], handler => handler.Target is UnityEngine.Object o && o == null);
     }
 
     [Fact]
@@ -109,6 +123,17 @@ public class ServicesTests : TestWorld
         EngineHost.Run(0.5f);
         Assert.DoesNotContain("Loading...", Screen());
         Assert.DoesNotContain("Please try again later", Screen());
+
+        // Reloaded on close; this time the ready video fails to play.
+        Assert.True(video.IsReady());
+        MoPubHost.FailRequests = true;
+        succeeded = false;
+        video.Show(() => succeeded = true, () => failed = true);
+        EngineHost.Run(1f);
+        Assert.True(failed);
+        Assert.False(succeeded);
+        Assert.DoesNotContain("Loading...", Screen());
+        Assert.Contains("Please try again later", Screen());
     }
 
     [Fact]

@@ -26,6 +26,21 @@ public class SteeringAvoidanceTests : TestWorld
         AssertNear(new Vector2(-0.8f, -0.6f) * max, back);
     }
 
+    [Fact]
+    public void SleepingBehaviorsKeepTheHeading()
+    {
+        StartInGameScene();
+        GameObject enemy = Get<EnemyManager>().Enemies[0].gameObject;
+        enemy.GetComponent<Bot>().enabled = false;
+        enemy.GetComponent<SteeringController>().SleepAllBehaviors();
+        var motor = enemy.GetComponent<AirplaneMotor>();
+        motor.SetDirectionImmediately(90f);
+
+        // The turn that was under way carries it a few degrees on.
+        EngineHost.Run(1f);
+        Assert.InRange(motor.direction, 80f, 100f);
+    }
+
     private static void AssertNear(Vector2 expected, Vector2 actual)
     {
         Assert.True((expected - actual).magnitude < 0.01f, "expected " + expected + ", got " + actual);

@@ -120,12 +120,12 @@ public class MoPubAndroid : MoPubBase
 
     /// <summary>
     /// Uses up the loaded video; on the next frame the reward is received, then the video closes.
-    /// With no video loaded it fails to play.
+    /// With no video loaded, or with MoPubHost.FailRequests, it fails to play.
     /// </summary>
     public static void ShowRewardedVideo(string adUnitId)
     {
         MoPubHost.Record("ShowRewardedVideo " + adUnitId);
-        if (!MoPubHost.LoadedVideos.Remove(adUnitId))
+        if (!MoPubHost.LoadedVideos.Remove(adUnitId) || MoPubHost.FailRequests)
         {
             EngineHost.Post(() => MoPubManager.RewardedVideoFailedToPlay(adUnitId, "No video loaded"));
             return;

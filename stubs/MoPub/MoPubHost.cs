@@ -10,7 +10,8 @@ using UnityEngine;
 public static class MoPubHost
 {
     /// <summary>
-    /// When true, every interstitial and rewarded video request answers with its failed event.
+    /// When true, every interstitial and rewarded video request answers with its failed event,
+    /// and a shown rewarded video fails to play.
     /// </summary>
     public static bool FailRequests;
 
