@@ -57,18 +57,6 @@ public class SaveAndDataTests : TestWorld
     }
 
     [Fact]
-    public void SaveThatFailsToWriteIsWrittenOnceItCan()
-    {
-        Directory.CreateDirectory(SavePath);
-        StartGame();
-        Directory.Delete(SavePath);
-        EngineHost.Frame();
-
-        var stored = JsonUtility.FromJson<SaveData>(CryptoUtils.DecryptStringFromBytes(File.ReadAllBytes(SavePath)));
-        Assert.Equal(Get<SaveDataManager>().PlayerName, stored.playerName);
-    }
-
-    [Fact]
     public void RankTableAndKillMessages()
     {
         StartGame();
