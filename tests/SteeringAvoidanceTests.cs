@@ -33,12 +33,13 @@ public class SteeringAvoidanceTests : TestWorld
         GameObject enemy = Get<EnemyManager>().Enemies[0].gameObject;
         enemy.GetComponent<Bot>().enabled = false;
         enemy.GetComponent<SteeringController>().SleepAllBehaviors();
+        // The turn that was under way comes to rest first.
+        EngineHost.Run(1f);
         var motor = enemy.GetComponent<AirplaneMotor>();
         motor.SetDirectionImmediately(90f);
 
-        // The turn that was under way carries it a few degrees on.
         EngineHost.Run(1f);
-        Assert.InRange(motor.direction, 80f, 100f);
+        Assert.Equal(90f, motor.direction, 1);
     }
 
     private static void AssertNear(Vector2 expected, Vector2 actual)
