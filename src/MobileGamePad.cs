@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -46,8 +45,8 @@ public sealed class MobileGamePad : MonoBehaviour, IPointerDownHandler, IEventSy
 		rectTr = GetComponent<RectTransform>();
 		// Rest position the background goes back to on release, reset or pause.
 		orgAnchoredPos = bg.anchoredPosition;
-		shootButton.OnButtonDown += new Action(HandleShootDown);
-		shootButton.OnButtonUp += new Action(HandleShootUp);
+		shootButton.OnButtonDown += HandleShootDown;
+		shootButton.OnButtonUp += HandleShootUp;
 	}
 
 	private void OnEnable()
@@ -62,9 +61,9 @@ public sealed class MobileGamePad : MonoBehaviour, IPointerDownHandler, IEventSy
 			// A held stick is released, so listeners hear OnJoystickUp as on a pointer up.
 			bool held = currentPointer != null;
 			ResetState();
-			if (held && this.OnJoystickUp != null)
+			if (held)
 			{
-				this.OnJoystickUp();
+				OnJoystickUp?.Invoke();
 			}
 		}
 	}
@@ -83,18 +82,12 @@ public sealed class MobileGamePad : MonoBehaviour, IPointerDownHandler, IEventSy
 
 	private void HandleShootDown()
 	{
-		if (this.OnShootDown != null)
-		{
-			this.OnShootDown();
-		}
+		OnShootDown?.Invoke();
 	}
 
 	private void HandleShootUp()
 	{
-		if (this.OnShootUp != null)
-		{
-			this.OnShootUp();
-		}
+		OnShootUp?.Invoke();
 	}
 
 	void IPointerDownHandler.OnPointerDown(PointerEventData eventData)
@@ -119,10 +112,7 @@ public sealed class MobileGamePad : MonoBehaviour, IPointerDownHandler, IEventSy
 			currentPointer = null;
 			bg.anchoredPosition = orgAnchoredPos;
 			fg.anchoredPosition = Vector2.zero;
-			if (this.OnJoystickUp != null)
-			{
-				this.OnJoystickUp();
-			}
+			OnJoystickUp?.Invoke();
 		}
 	}
 
@@ -133,40 +123,32 @@ public sealed class MobileGamePad : MonoBehaviour, IPointerDownHandler, IEventSy
 			return;
 		}
 		Vector2 position = currentPointer.position;
-		Vector2 vector = position - touchOrigin;
+		Vector2 offset = position - touchOrigin;
 		// Offset as a fraction of screen size so the dead zone works the same at any resolution.
-		Vector2 a = new Vector2(vector.x / (float)Screen.width, vector.y / (float)Screen.height);
+		Vector2 screenOffset = new Vector2(offset.x / Screen.width, offset.y / Screen.height);
 		// 5 % dead zone: OnJoystickDown fires only once the drag passes it, so a tap on its own
 		// does not steer.
-		if (!isActiveControl && a.magnitude > 0.05f)
+		if (!isActiveControl && screenOffset.magnitude > 0.05f)
 		{
 			isActiveControl = true;
-			if (this.OnJoystickDown != null)
-			{
-				this.OnJoystickDown();
-			}
+			OnJoystickDown?.Invoke();
 		}
-		float num = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
-		Vector3 position2 = ScreenToWorldPoint(position, currentPointer);
+		float degree = Mathf.Atan2(offset.y, offset.x) * Mathf.Rad2Deg;
+		Vector3 worldPosition = ScreenToWorldPoint(position, currentPointer);
 		// Range is a fraction of screen width; 0.35 × 1080 = 378 px.
-		float num2 = maxControlDistance * (float)Screen.width;
+		float maxDistance = maxControlDistance * Screen.width;
 		// NaN is guarded against here, though Atan2(0,0) is 0 rather than NaN.
-		if (!float.IsNaN(num) && isActiveControl)
+		if (!float.IsNaN(degree) && isActiveControl)
 		{
-			if (this.OnJoystickMove != null)
+			OnJoystickMove?.Invoke(degree);
+			fg.position = worldPosition;
+			if (offset.magnitude >= maxDistance)
 			{
-				this.OnJoystickMove(num);
-			}
-			fg.position = position2;
-			if (vector.magnitude >= num2)
-			{
-				// Past the range, the origin is pulled along to sit exactly num2 behind the
+				// Past the range, the origin is pulled along to sit exactly maxDistance behind the
 				// finger, so reversing direction responds at once.
-				Vector2 vector2 = (touchOrigin - position).normalized;
-				Vector2 vector3 = position + vector2 * num2;
-				touchOrigin = vector3;
+				touchOrigin = position + (touchOrigin - position).normalized * maxDistance;
 				bg.position = ScreenToWorldPoint(touchOrigin, currentPointer);
-				fg.position = position2;
+				fg.position = worldPosition;
 			}
 		}
 	}

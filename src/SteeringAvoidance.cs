@@ -32,10 +32,9 @@ public sealed class SteeringAvoidance : SteeringBehavior
 		{
 			return lastVelocity;
 		}
-		Vector2 a = ComputeNewVelocity(position, currentVelocity);
+		lastVelocity = ComputeNewVelocity(position, currentVelocity);
 		// A random 0.1–0.2 s gap spreads the raycasts of many planes over different frames.
 		nextRayTime = Time.time + UnityEngine.Random.Range(0.1f, 0.2f);
-		lastVelocity = a;
 		return lastVelocity;
 	}
 
@@ -46,22 +45,22 @@ public sealed class SteeringAvoidance : SteeringBehavior
 			// Outside the safe zone this overrides every probe and always pulls at full speed.
 			return (safeZone.SafeCenter - position).normalized * maxVelocity;
 		}
-		Vector2 normalized = currentVelocity.normalized;
-		Vector2 normalized2 = Vector2.Perpendicular(currentVelocity).normalized;
+		Vector2 forward = currentVelocity.normalized;
+		Vector2 side = Vector2.Perpendicular(currentVelocity).normalized;
 		Vector2 result = Vector2.zero;
-		if (Raycast(position, normalized, ref result))
+		if (Raycast(position, forward, ref result))
 		{
 			return result;
 		}
 		// Sum of the unit forward and unit perpendicular, i.e. a 45° diagonal; Raycast normalizes
 		// it before use.
-		Vector2 dir = normalized + normalized2;
-		if (Raycast(position, dir, ref result))
+		Vector2 leftDiagonal = forward + side;
+		if (Raycast(position, leftDiagonal, ref result))
 		{
 			return result;
 		}
-		Vector2 dir2 = normalized - normalized2;
-		if (Raycast(position, dir2, ref result))
+		Vector2 rightDiagonal = forward - side;
+		if (Raycast(position, rightDiagonal, ref result))
 		{
 			return result;
 		}
@@ -72,18 +71,18 @@ public sealed class SteeringAvoidance : SteeringBehavior
 	private bool Raycast(Vector2 position, Vector2 dir, ref Vector2 result)
 	{
 		Debug.DrawRay(position, dir.normalized * safeDistance, Color.blue, Time.deltaTime);
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(position, dir.normalized, safeDistance, this.deathZoneLayer.value);
+		RaycastHit2D hit = Physics2D.Raycast(position, dir.normalized, safeDistance, deathZoneLayer.value);
 		// A hit on a collider that already contains the plane is ignored, since reflecting off it
 		// would not lead out.
-		if (raycastHit2D.collider == null || raycastHit2D.collider.OverlapPoint(position))
+		if (hit.collider == null || hit.collider.OverlapPoint(position))
 		{
 			return false;
 		}
 		// Bouncing the probe direction off the surface normal gives a heading that turns away from
 		// the wall.
-		Vector2 reflected = Vector2.Reflect(dir, raycastHit2D.normal);
+		Vector2 reflected = Vector2.Reflect(dir, hit.normal);
 		result = reflected.normalized * maxVelocity;
-		Debug.DrawRay(raycastHit2D.point, reflected * safeDistance, Color.red, Time.deltaTime);
+		Debug.DrawRay(hit.point, reflected * safeDistance, Color.red, Time.deltaTime);
 		return true;
 	}
 }

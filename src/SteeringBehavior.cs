@@ -24,12 +24,12 @@ public abstract class SteeringBehavior : MonoBehaviour
 	public Vector2 ComputeDesiredVelocity(Vector2 position, Vector2 currentVelocity)
 	{
 		// A sleeping behavior contributes zero, so it drops out of the sum without being removed.
-		Vector2 zero = Vector2.zero;
+		Vector2 velocity = Vector2.zero;
 		if (!sleep)
 		{
-			zero = GetDesiredVelocity(position, currentVelocity);
+			velocity = GetDesiredVelocity(position, currentVelocity);
 		}
-		debug_lastVelocity = zero;
-		return zero;
+		debug_lastVelocity = velocity;
+		return velocity;
 	}
 }

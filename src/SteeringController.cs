@@ -25,10 +25,9 @@ public sealed class SteeringController : MonoBehaviour
 
 	public void SleepAllBehaviors()
 	{
-		SteeringBehavior[] array = behaviors;
-		foreach (SteeringBehavior obj in array)
+		foreach (SteeringBehavior behavior in behaviors)
 		{
-			obj.Sleep();
+			behavior.Sleep();
 		}
 	}
 
@@ -36,17 +35,16 @@ public sealed class SteeringController : MonoBehaviour
 	{
 		Vector3 position = base.transform.position;
 		Vector2 velocity = motor.GetVelocity();
-		Vector2 zero = Vector2.zero;
-		SteeringBehavior[] array = behaviors;
-		foreach (SteeringBehavior steeringBehavior in array)
+		Vector2 desiredVelocity = Vector2.zero;
+		foreach (SteeringBehavior steeringBehavior in behaviors)
 		{
-			zero += steeringBehavior.ComputeDesiredVelocity(position, velocity);
+			desiredVelocity += steeringBehavior.ComputeDesiredVelocity(position, velocity);
 		}
 		// Only the angle of the summed vector is used; its length only weights the behaviors
 		// against one another. An all-zero sum keeps the current heading.
-		float num = zero.x == 0f && zero.y == 0f ? motor.direction : Mathf.Atan2(zero.y, zero.x) * 57.29578f;
+		float targetDirection = desiredVelocity.x == 0f && desiredVelocity.y == 0f ? motor.direction : Mathf.Atan2(desiredVelocity.y, desiredVelocity.x) * Mathf.Rad2Deg;
 		// SmoothDampAngle wraps across ±180°, so 170° to -170° turns 20° rather than 340°.
-		motor.direction = Mathf.SmoothDampAngle(motor.direction, num, ref dirVelo, responsiveTime);
-		debug_desiredVelocity = zero;
+		motor.direction = Mathf.SmoothDampAngle(motor.direction, targetDirection, ref dirVelo, responsiveTime);
+		debug_desiredVelocity = desiredVelocity;
 	}
 }

@@ -21,17 +21,14 @@ public sealed class SteeringWander : SteeringBehavior
 	public override Vector2 GetDesiredVelocity(Vector2 position, Vector2 currentVelocity)
 	{
 		UpdateAngle();
-		Vector2 vector = base.transform.right.ToVec2();
+		Vector2 forward = transform.right.ToVec2();
 		// The circle centre sits ahead along the plane's local +x, which is its nose.
-		Vector2 vector2 = position + vector * aheadDistance;
-		float num = Mathf.Deg2Rad * angle;
-		float num2 = Mathf.Cos(num);
-		float num3 = Mathf.Sin(num);
-		Vector2 vector3 = vector2;
+		Vector2 wanderPoint = position + forward * aheadDistance;
+		float radians = Mathf.Deg2Rad * angle;
 		// Circle radius is fixed at 1, so a larger aheadDistance makes the wobble gentler.
-		vector3.x += num2;
-		vector3.y += num3;
-		Vector2 normalized = (vector3 - position).normalized;
+		wanderPoint.x += Mathf.Cos(radians);
+		wanderPoint.y += Mathf.Sin(radians);
+		Vector2 normalized = (wanderPoint - position).normalized;
 		return normalized * maxVelocity;
 	}
 

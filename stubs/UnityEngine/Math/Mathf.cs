@@ -10,6 +10,8 @@ namespace UnityEngine
     {
         public const float Deg2Rad = (float)(Math.PI / 180.0);
 
+        public const float Rad2Deg = (float)(180.0 / Math.PI);
+
         public static float Sin(float f)
         {
             return (float)Math.Sin(f);
