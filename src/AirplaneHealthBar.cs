@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -21,13 +20,13 @@ public sealed class AirplaneHealthBar : MonoBehaviour
 	{
 		// Subscribes in OnEnable and unsubscribes in OnDisable so a hidden bar never receives
 		// updates; airplaneHealth must be set before enabling.
-		airplaneHealth.OnHealthChanged += new Action(SyncHealthBar);
+		airplaneHealth.OnHealthChanged += SyncHealthBar;
 		SyncHealthBar();
 	}
 
 	private void OnDisable()
 	{
-		airplaneHealth.OnHealthChanged -= new Action(SyncHealthBar);
+		airplaneHealth.OnHealthChanged -= SyncHealthBar;
 	}
 
 	private void SyncHealthBar()

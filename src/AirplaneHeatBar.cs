@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,20 +27,20 @@ public sealed class AirplaneHeatBar : MonoBehaviour
 
 	private void OnEnable()
 	{
-		shooterController.OnHeatChanged += new Action(SyncUi);
+		shooterController.OnHeatChanged += SyncUi;
 		SyncUi();
 	}
 
 	private void OnDisable()
 	{
-		shooterController.OnHeatChanged -= new Action(SyncUi);
+		shooterController.OnHeatChanged -= SyncUi;
 	}
 
 	private void SyncUi()
 	{
 		// Heat is taken as a 0..1 fraction; 0.4 × 100 = 40 px.
 		float width = Mathf.Clamp(shooterController.Heat * maxWidth, 0f, maxWidth);
-		image.color = ((!shooterController.IsHeatSleeping) ? normalColor : heatColor);
+		image.color = shooterController.IsHeatSleeping ? heatColor : normalColor;
 		rectTr.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, width);
 	}
 }

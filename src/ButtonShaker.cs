@@ -13,7 +13,7 @@ public sealed class ButtonShaker : MonoBehaviour
 	private void OnEnable()
 	{
 		// Rotation is reset first, because stopping mid-shake would leave the button tilted.
-		base.transform.localEulerAngles = Vector3.zero;
+		transform.localEulerAngles = Vector3.zero;
 		// Kills any running shake so enabling twice never stacks two loops.
 		actionInstance.Kill();
 		if (shake)
@@ -31,7 +31,7 @@ public sealed class ButtonShaker : MonoBehaviour
 	{
 		// The relative steps add up to zero (+5, then (-10 +10)×3, then -5), so each cycle ends
 		// level. One cycle lasts 1 + 0.05 + 0.6 + 0.05 + 2 = 3.7 s, and -1 loops it forever.
-		AE.Play(AE.Repeat(AE.Sequence(AE.Delay(1f), base.transform.AELocalRotate(new Vector3(0f, 0f, 5f), 0.05f).SetRelative(isRelative: true), AE.Repeat(base.transform.AELocalRotate(new Vector3(0f, 0f, -10f), 0.1f).SetRelative(isRelative: true), base.transform.AELocalRotate(new Vector3(0f, 0f, 10f), 0.1f).SetRelative(isRelative: true)).SetLoops(3), base.transform.AELocalRotate(new Vector3(0f, 0f, -5f), 0.05f).SetRelative(isRelative: true), AE.Delay(2f)))
+		AE.Play(AE.Repeat(AE.Sequence(AE.Delay(1f), transform.AELocalRotate(new Vector3(0f, 0f, 5f), 0.05f).SetRelative(isRelative: true), AE.Repeat(transform.AELocalRotate(new Vector3(0f, 0f, -10f), 0.1f).SetRelative(isRelative: true), transform.AELocalRotate(new Vector3(0f, 0f, 10f), 0.1f).SetRelative(isRelative: true)).SetLoops(3), transform.AELocalRotate(new Vector3(0f, 0f, -5f), 0.05f).SetRelative(isRelative: true), AE.Delay(2f)))
 			.SetLoops(-1), actionInstance);
 	}
 }

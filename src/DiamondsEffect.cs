@@ -18,7 +18,7 @@ public sealed class DiamondsEffect : ItemFlyEffect
 		// mid-animation does not double-count.
 		int nextDiamonds = statusBar.LastDiamonds + diamonds;
 		// Half as many icons as diamonds, between 1 and 20; e.g. 7 diamonds → 3 icons, 1000 → 20.
-		int itemCount = (int)Mathf.Clamp((float)diamonds * 0.5f, 1f, 20f);
+		int itemCount = (int)Mathf.Clamp(diamonds * 0.5f, 1f, 20f);
 		PlayFlying(from, itemCount, delegate(float delay)
 		{
 			statusBar.diamondsNumber.SetValue(nextDiamonds, tween: true, delay);

@@ -11,7 +11,7 @@ public sealed class DiamondsEffectTester : TestableBehavior
 
 	public override string[] GetButtons()
 	{
-		return new string[1]
+		return new string[]
 		{
 			"Test"
 		};
@@ -19,6 +19,6 @@ public sealed class DiamondsEffectTester : TestableBehavior
 
 	public override void HandleButton(int buttonIndex)
 	{
-		base.GetComponent<DiamondsEffect>().Play(testPivot.position, testDiamonds);
+		GetComponent<DiamondsEffect>().Play(testPivot.position, testDiamonds);
 	}
 }

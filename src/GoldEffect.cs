@@ -18,7 +18,7 @@ public sealed class GoldEffect : ItemFlyEffect
 		// pickups add up.
 		int nextGolds = statusBar.LastGolds + golds;
 		// Half as many coins as gold, kept between 1 and 20.
-		int itemCount = (int)Mathf.Clamp((float)golds * 0.5f, 1f, 20f);
+		int itemCount = (int)Mathf.Clamp(golds * 0.5f, 1f, 20f);
 		PlayFlying(from, itemCount, delegate(float delay)
 		{
 			statusBar.goldsNumber.SetValue(nextGolds, tween: true, delay);

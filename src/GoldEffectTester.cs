@@ -11,7 +11,7 @@ public sealed class GoldEffectTester : TestableBehavior
 
 	public override string[] GetButtons()
 	{
-		return new string[1]
+		return new string[]
 		{
 			"Test"
 		};
@@ -19,6 +19,6 @@ public sealed class GoldEffectTester : TestableBehavior
 
 	public override void HandleButton(int buttonIndex)
 	{
-		base.GetComponent<GoldEffect>().Play(testPivot.position, testGold);
+		GetComponent<GoldEffect>().Play(testPivot.position, testGold);
 	}
 }

@@ -38,38 +38,36 @@ public abstract class ItemFlyEffect : MonoBehaviour
 	{
 		// World scale of this transform on y, used so the ±100 scatter is in canvas units at any
 		// screen size.
-		float x = (base.transform.localToWorldMatrix * Vector3.one).y;
+		float scale = (transform.localToWorldMatrix * Vector3.one).y;
 		ParallelAction parallelAction = AE.Parallel();
 		// No more than 20 items fly at once however large itemCount is.
-		int num = Mathf.Min(itemCount, 20);
-		for (int i = 0; i < num; i++)
+		int count = Mathf.Min(itemCount, 20);
+		for (int i = 0; i < count; i++)
 		{
 			RectTransform pooledItem = GetPooledItem();
 			pooledItem.position = from;
 			pooledItem.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(-50f, 50f));
 			pooledItem.localScale = Vector3.zero;
 			Vector3 endPos = from;
-			endPos.x += UnityEngine.Random.Range(-100f, 100f) * x;
-			endPos.y += UnityEngine.Random.Range(-100f, 100f) * x;
-			float num2 = UnityEngine.Random.Range(0f, 0.2f);
-			float num3 = UnityEngine.Random.Range(0.4f, 0.6f);
+			endPos.x += UnityEngine.Random.Range(-100f, 100f) * scale;
+			endPos.y += UnityEngine.Random.Range(-100f, 100f) * scale;
+			float startDelay = UnityEngine.Random.Range(0f, 0.2f);
+			float flyTime = UnityEngine.Random.Range(0.4f, 0.6f);
 			if (i == 0)
 			{
 				// Start delay + fly time + 0.45, which is the 0.15 burst plus the 0.3 hold before
 				// the fly.
-				float num4 = num2 + num3 + 0.45f;
-				OnFirstItemEnd(num4);
+				OnFirstItemEnd(startDelay + flyTime + 0.45f);
 			}
 			// x and y are tweened apart, with x read from the destination every step, so the item
 			// still lands if the destination moves.
 			float startX = endPos.x;
-			float x_p = 0f;
-			SequenceAction action = AE.Sequence(AE.Delay(num2), AE.Parallel(pooledItem.AEScale(1f, 0.1f), pooledItem.AEMove(endPos, 0.15f).SetEasing(Easings.QuadOut)), AE.Delay(0.3f), AE.Parallel(pooledItem.AERotate(Vector3.zero, num3 * 0.7f), AE.Tween(() => x_p, delegate(float p)
+			float xProgress = 0f;
+			SequenceAction action = AE.Sequence(AE.Delay(startDelay), AE.Parallel(pooledItem.AEScale(1f, 0.1f), pooledItem.AEMove(endPos, 0.15f).SetEasing(Easings.QuadOut)), AE.Delay(0.3f), AE.Parallel(pooledItem.AERotate(Vector3.zero, flyTime * 0.7f), AE.Tween(() => xProgress, delegate(float p)
 			{
-				x_p = p;
-				float x2 = Mathf.Lerp(startX, destination.position.x, p);
-				pooledItem.position = pooledItem.position.SetX(x2);
-			}, 1f, num3).SetEasing(Easings.QuadIn), pooledItem.AEMoveY(destination.position.y, num3).SetEasing(Easings.QuadIn), AE.Sequence(AE.Delay(num3 * 0.9f), pooledItem.AEScale(0.8f, 0.1f).SetEasing(Easings.BackOut))), AE.Script(delegate
+				xProgress = p;
+				pooledItem.position = pooledItem.position.SetX(Mathf.Lerp(startX, destination.position.x, p));
+			}, 1f, flyTime).SetEasing(Easings.QuadIn), pooledItem.AEMoveY(destination.position.y, flyTime).SetEasing(Easings.QuadIn), AE.Sequence(AE.Delay(flyTime * 0.9f), pooledItem.AEScale(0.8f, 0.1f).SetEasing(Easings.BackOut))), AE.Script(delegate
 			{
 				// Each item goes back into the pool when its own sequence ends.
 				PoolItem(pooledItem);
@@ -102,10 +100,10 @@ public abstract class ItemFlyEffect : MonoBehaviour
 
 	private RectTransform CreateItem()
 	{
-		RectTransform component = UnityEngine.Object.Instantiate(itemSource).GetComponent<RectTransform>();
-		component.SetParent(base.transform, worldPositionStays: false);
-		component.localScale = Vector3.one;
-		component.localRotation = Quaternion.identity;
-		return component;
+		RectTransform item = Instantiate(itemSource).GetComponent<RectTransform>();
+		item.SetParent(transform, worldPositionStays: false);
+		item.localScale = Vector3.one;
+		item.localRotation = Quaternion.identity;
+		return item;
 	}
 }

@@ -9,15 +9,15 @@ public sealed class OverlayUI : MonoBehaviour
 
 	private void Awake()
 	{
-		if ((bool)currentInstance && currentInstance != this)
+		if (currentInstance && currentInstance != this)
 		{
 			Debug.Log("New OverlayUI will be destroyed");
 			// Immediate destroy, so the duplicate's other components do no further work this
 			// frame.
-			UnityEngine.Object.DestroyImmediate(base.gameObject);
+			DestroyImmediate(gameObject);
 			return;
 		}
 		currentInstance = this;
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 }

@@ -29,10 +29,9 @@ public sealed class PlayToast : MonoBehaviour
 	public void EnqueueKill(string planeName, string compliment = null, Color complimentColor = default(Color))
 	{
 		// The name is cut to 7 characters so the line fits.
-		string text = $"You Killed {planeName.KeepShort(7)}";
 		queue.Enqueue(new PlayToastMessage
 		{
-			message = text,
+			message = $"You Killed {planeName.KeepShort(7)}",
 			compliement = compliment,
 			compliementColor = complimentColor,
 			duration = 0.93f
@@ -66,10 +65,10 @@ public sealed class PlayToast : MonoBehaviour
 			{
 				PlayToastMessage playToastMessage = queue.Dequeue();
 				// A null or empty compliment hides its text object entirely.
-				bool flag = !playToastMessage.compliement.IsEmpty();
-				complimentText.gameObject.SetActive(flag);
+				bool hasCompliment = !playToastMessage.compliement.IsEmpty();
+				complimentText.gameObject.SetActive(hasCompliment);
 				toastText.text = playToastMessage.message;
-				if (flag)
+				if (hasCompliment)
 				{
 					complimentText.text = playToastMessage.compliement;
 					complimentText.color = playToastMessage.compliementColor;

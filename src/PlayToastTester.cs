@@ -5,7 +5,7 @@ public sealed class PlayToastTester : TestableBehavior
 {
 	public override string[] GetButtons()
 	{
-		return new string[1]
+		return new string[]
 		{
 			"Test"
 		};
@@ -13,6 +13,6 @@ public sealed class PlayToastTester : TestableBehavior
 
 	public override void HandleButton(int buttonIndex)
 	{
-		base.GetComponent<PlayToast>().EnqueueKill("Someone else", "What!");
+		GetComponent<PlayToast>().EnqueueKill("Someone else", "What!");
 	}
 }

@@ -71,12 +71,12 @@ public sealed class Radar : MonoBehaviour
 
 	private RectTransform _CreatePointObj()
 	{
-		RectTransform component = UnityEngine.Object.Instantiate(pointObjTemplate, Vector3.zero, Quaternion.identity).GetComponent<RectTransform>();
-		component.SetParent(background);
-		component.localPosition = Vector3.zero;
-		component.localScale = Vector3.one;
-		component.localRotation = Quaternion.identity;
-		return component;
+		RectTransform pointObj = Instantiate(pointObjTemplate, Vector3.zero, Quaternion.identity).GetComponent<RectTransform>();
+		pointObj.SetParent(background);
+		pointObj.localPosition = Vector3.zero;
+		pointObj.localScale = Vector3.one;
+		pointObj.localRotation = Quaternion.identity;
+		return pointObj;
 	}
 
 	private void PoolPointObj(RectTransform pointObj)
@@ -88,7 +88,7 @@ public sealed class Radar : MonoBehaviour
 	private Vector2 UpdatePlayerPosition()
 	{
 		Player currentPlayer = airplaneManager.CurrentPlayer;
-		if ((bool)currentPlayer)
+		if (currentPlayer)
 		{
 			// If there is no player, the last known position is kept so the dots do not jump to
 			// the origin.
@@ -107,16 +107,16 @@ public sealed class Radar : MonoBehaviour
 		}
 		foreach (Enemy enemy in enemyManager.Enemies)
 		{
-			Vector2 vector = enemy.transform.position.ToVec2() - playerPos;
-			float magnitude = vector.magnitude;
+			Vector2 offset = enemy.transform.position.ToVec2() - playerPos;
+			float magnitude = offset.magnitude;
 			// Enemies exactly at maxDistance still show, on the rim.
 			if (!(magnitude > maxDistance))
 			{
-				float num = magnitude / maxDistance;
-				Vector2 normalized = vector.normalized;
+				float ratio = magnitude / maxDistance;
+				Vector2 normalized = offset.normalized;
 				RectTransform rectTransform = PickPointObj();
 				// A linear map: 10 of 20 units → 0.5 × 80 = 40 px from the centre.
-				rectTransform.anchoredPosition = normalized * num * pixelRadius;
+				rectTransform.anchoredPosition = normalized * ratio * pixelRadius;
 				activePointObjs.Enqueue(rectTransform);
 			}
 		}
