@@ -69,12 +69,12 @@ public sealed class AirframeManager : MonoBehaviour
         frameRandomItems.Clear();
         // Difficulty 0 gives factor 1 and difficulty 1 gives factor 0.5, so higher difficulty
         // shrinks the effective price and raises the odds of costly bodies.
-        float adjustedDifficulty = 1 - (difficulty * 0.5f);//机身价格的惩罚机制,难度越大,机身价格下降越多
+        float priceFactor = 1 - (difficulty * 0.5f);//机身价格的惩罚机制,难度越大,机身价格下降越多
         foreach (AirframeData d in frameData)
         {
             // The floor of 1000 keeps the divisor positive and caps each ratio at 0.5. Example:
             // price 5000 at difficulty 1 gives 5000*0.5-1000 = 1500 and ratio 500/1500 ≈ 0.33.
-            float price = Mathf.Max(d.price * adjustedDifficulty - 1000, 1000);//真正机身价格
+            float price = Mathf.Max(d.price * priceFactor - 1000, 1000);//真正机身价格
             var item = new RandomItem
             {
                 item = d.frameName,

@@ -79,11 +79,11 @@ public sealed class AirplaneManager : MonoBehaviour {
     void HandleAirplaneDeath(Airplane airplane) {
         var from = airplane.Position;
         var sizeScale = airplane.transform.localScale.x;
-        // Five cubes per exp, from zero to 100; they are thrown faster from larger planes.
+        // Five cubes per exp, from zero to 100; they are scattered wider around larger planes.
         var amount = Mathf.Clamp(Mathf.RoundToInt(airplane.Exp * 5), 0, 100);
-        var initialSpeed = sizeScale * 1.25f;
+        var radius = sizeScale * 1.25f;
 
-        cubeManager.GenerateCubes(from, initialSpeed, amount);
+        cubeManager.GenerateCubes(from, radius, amount);
     }
 
     void HandlePlayerDeath(Airplane airplane) {

@@ -22,19 +22,19 @@ public sealed class BotDefaultState : BotState
     public override void OnEvaluate()
     {
         Vector2 position = MyAirplane.transform.position.ToVec2();
-        Airplane weakAirplane = AirplaneManager.Finder.FindClosestOne(
+        Airplane targetAirplane = AirplaneManager.Finder.FindClosestOne(
             position,
             closeDistance,
-            FilterWeakAirplane);
+            FilterAirplaneAhead);
 
-        if (weakAirplane != null)
+        if (targetAirplane != null)
         {
-            Bot.SetState<BotAttackState>(weakAirplane);
+            Bot.SetState<BotAttackState>(targetAirplane);
             return;
         }
     }
 
-    private bool FilterWeakAirplane(Airplane target)
+    private bool FilterAirplaneAhead(Airplane target)
     {
         if (target == MyAirplane)
         {

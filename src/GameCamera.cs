@@ -49,11 +49,11 @@ public sealed class GameCamera : MonoBehaviour
     {
         if (target != null)
         {
-            float at = target.localScale.x;
+            float targetScale = target.localScale.x;
             // Each 0.1 of target scale above 1 pulls the camera back 1.5 units, capped at 100
             // extra. Scale 2 gives 15, so the distance is 110.
-            float t = Mathf.Clamp((at - 1f) * 15f, 0, 100);
-            float dist = distance + t;
+            float extraDistance = Mathf.Clamp((targetScale - 1f) * 15f, 0, 100);
+            float dist = distance + extraDistance;
 
             Vector3 startPos = transform.position;
             // The camera sits at negative z, so it looks toward +z at the target.

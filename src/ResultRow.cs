@@ -24,9 +24,7 @@ public sealed class ResultRow : MonoBehaviour
         // as "100:00".
         int min = seconds / 60;
         int sec = seconds % 60;
-        string str = string.Format("{0:00}:{1:00}", min, sec);
-
-        SetValue(str);
+        SetValue(string.Format("{0:00}:{1:00}", min, sec));
         SetBest(isBest);
     }
 
@@ -37,10 +35,10 @@ public sealed class ResultRow : MonoBehaviour
         // Counts up from 0 over half a second, shown as truncated integers.
         if (tween)
         {
-            float pos = 0.0f;
-            AE.Play(AE.Tween(() => pos, x =>
+            float current = 0.0f;
+            AE.Play(AE.Tween(() => current, x =>
             {
-                pos = x;
+                current = x;
                 SetValue(((int) x).ToString());
             }, value, 0.5f), numberActionInstance);
         }

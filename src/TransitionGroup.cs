@@ -107,12 +107,12 @@ public sealed class TransitionGroup : MonoBehaviour
         // Blocks input right away on hide, even while the fade-out is still playing.
         canvasGroup.blocksRaycasts = visible;
 
-        foreach (var window in groupHandlers)
+        foreach (var handler in groupHandlers)
         {
             if (visible)
-                window.OnGroupShow();
+                handler.OnGroupShow();
             else
-                window.OnGroupHide();
+                handler.OnGroupHide();
         }
     }
 
