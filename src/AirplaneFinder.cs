@@ -19,9 +19,7 @@ public sealed class AirplaneFinder {
         var minDistance = float.MaxValue;
         Airplane closestTarget = null;
 
-        var actors = manager.Airplanes;
-
-        foreach (var target in actors) {
+        foreach (var target in manager.Airplanes) {
             if (filter == null || filter(target)) {
                 var distance = (target.transform.position.ToVec2() - position).magnitude;
 

@@ -11,7 +11,7 @@ public sealed class ApplicationContext : MonoBehaviour {
         // Keeps only the first instance across scene loads; later copies destroy themselves.
         if (currentContext != null && currentContext != this) {
             Debug.Log("New ApplicationContext will be destroyed");
-            DestroyImmediate(this.gameObject);
+            DestroyImmediate(gameObject);
         } else {
             if (!Application.isEditor) {
                 // Outside the editor only warnings and errors are logged.
@@ -19,7 +19,7 @@ public sealed class ApplicationContext : MonoBehaviour {
             }
 
             currentContext = this;
-            DontDestroyOnLoad(this.gameObject);
+            DontDestroyOnLoad(gameObject);
             GameAnalytics.Initialize();
             Application.targetFrameRate = 60;
             InitGooglePlayGames();

@@ -84,7 +84,7 @@ public sealed class CloudsGenerator : MonoBehaviour
     {
         // The bounds centre is an offset from this object's position, while the size is fixed in
         // world units.
-        return new Bounds(transform.position + this.bounds.center, bounds.size);
+        return new Bounds(transform.position + bounds.center, bounds.size);
     }
 
     void OnDrawGizmos()

@@ -12,13 +12,13 @@ public static class CustomEvents
    public static void Result(GameResultInfo resultInfo)
     {
         // Design
-        GameAnalytics.NewDesignEvent("result:play:hits", (float)resultInfo.playInfo.hits);
-        GameAnalytics.NewDesignEvent("result:play:kills", (float)resultInfo.playInfo.kills);
-        GameAnalytics.NewDesignEvent("result:play:size", (float)resultInfo.playInfo.size);
-        GameAnalytics.NewDesignEvent("result:play:time", (float)resultInfo.playInfo.time);
+        GameAnalytics.NewDesignEvent("result:play:hits", resultInfo.playInfo.hits);
+        GameAnalytics.NewDesignEvent("result:play:kills", resultInfo.playInfo.kills);
+        GameAnalytics.NewDesignEvent("result:play:size", resultInfo.playInfo.size);
+        GameAnalytics.NewDesignEvent("result:play:time", resultInfo.playInfo.time);
 
-        GameAnalytics.NewDesignEvent("result:reward:golds", (float)resultInfo.golds);
-        GameAnalytics.NewDesignEvent("result:reward:rankpoint", (float)resultInfo.rankPoint);
+        GameAnalytics.NewDesignEvent("result:reward:golds", resultInfo.golds);
+        GameAnalytics.NewDesignEvent("result:reward:rankpoint", resultInfo.rankPoint);
 
         // Event name has the airframe name appended, so kills are counted per frame.
         GameAnalytics.NewDesignEvent(

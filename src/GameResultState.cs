@@ -216,13 +216,13 @@ public sealed class GameResultState : SceneState
 
     private void SetupRewardsButton(bool showRewards)
     {
-        this.rewardsButton.gameObject.SetActive(showRewards);
+        rewardsButton.gameObject.SetActive(showRewards);
 
         // continue 버튼 수직 위치 변경
         if (!showRewards)
         {
-            this.continueButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 130f);
-            this.continueElement.Refresh();
+            continueButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 130f);
+            continueElement.Refresh();
         }
 
         continueElement.showDelay = showRewards ? 1.5f : 0f;

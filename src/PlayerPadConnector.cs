@@ -36,7 +36,7 @@ public sealed class PlayerPadConnector : PoolObjectBehavior {
 
     private void HandleJoystickMove(float degree) {
         // A missing player or component drops the input instead of throwing.
-        if (player == null ? true : player.Motor == null) {
+        if (player == null || player.Motor == null) {
             return;
         }
 
@@ -44,7 +44,7 @@ public sealed class PlayerPadConnector : PoolObjectBehavior {
     }
 
     private void HandleShootDown() {
-        if (player == null ? true : player.ShooterController == null) {
+        if (player == null || player.ShooterController == null) {
             return;
         }
 
@@ -52,7 +52,7 @@ public sealed class PlayerPadConnector : PoolObjectBehavior {
     }
 
     private void HandleShootUp() {
-        if (player == null ? true : player.ShooterController == null) {
+        if (player == null || player.ShooterController == null) {
             return;
         }
 

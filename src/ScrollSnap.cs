@@ -137,8 +137,7 @@ public sealed class ScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandl
 
     public void SetActiveItem(int index)
     {
-        float newNormalizedPosition = GetItemPos(index);
-        scrollRect.horizontalNormalizedPosition = newNormalizedPosition;
+        scrollRect.horizontalNormalizedPosition = GetItemPos(index);
         _SetCurrentIndex(index);
     }
 

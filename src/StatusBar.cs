@@ -61,20 +61,17 @@ public sealed class StatusBar : MonoBehaviour
 
     public void RefreshRank(bool tween = true)
     {
-        int newRankPoint = saveDataManager.RankPoint;
-        SetRankPoint(newRankPoint, tween);
+        SetRankPoint(saveDataManager.RankPoint, tween);
     }
 
     public void RefreshGold(bool tween = true)
     {
-        int newGolds = saveDataManager.Golds;
-        goldsNumber.SetValue(newGolds, tween);
+        goldsNumber.SetValue(saveDataManager.Golds, tween);
     }
 
     public void RefreshDiamonds(bool tween = true)
     {
-        int newDiamonds = saveDataManager.Diamonds;
-        diamondsNumber.SetValue(newDiamonds, tween);
+        diamondsNumber.SetValue(saveDataManager.Diamonds, tween);
     }
 
     public void SetRankPoint(int rankPoint, bool tween = true, float delay = 0)
